@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace SylaLio
+{
+    public class ComeIn_Transform : ComeIn
+    {
+        public Vector2 origin;
+
+        public override void Start()
+        {
+            base.Start();
+        }
+
+        public override void OnEnable()
+        {
+            // Captured on every enable, before Start runs; the z value is dropped.
+            origin = transform.localPosition;
+            base.OnEnable();
+        }
+
+        public override void Hide()
+        {
+            // Uses the same offset its FrameMaster hides with.
+            if (referentFrameMaster)
+                transform.MoveToLocal(origin + referentFrameMaster.GetHiddenDecoil(), FrameMaster.focusElementsTransitionTime, 0, EaseType.InOut, EaseFunc.Quard);
+        }
+
+        public override void Show()
+        {
+            transform.LMoveToLocal(origin, FrameMaster.focusElementsTransitionTime, true);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SylaLio
+{
+    [RequireComponent(typeof(Image))]
+    public class ComeIn_UIFill : ComeIn
+    {
+        public override void Hide()
+        {
+            // A fill always starts from its end value, not the current amount.
+            StopAllCoroutines();
+            StartCoroutine(Fill(FrameMaster.focusElementsTransitionTime, true));
+        }
+
+        public override void Show()
+        {
+            StopAllCoroutines();
+            StartCoroutine(Fill(FrameMaster.focusElementsTransitionTime));
+        }
+
+        IEnumerator Fill(float time = 1, bool reversed = false)
+        {
+            Image img = GetComponent<Image>();
+
+            float _d = 0;
+            while (_d < 1)
+            {
+                // Finishes after time seconds; reversed runs from 1 down to 0.
+                _d = Mathf.Clamp01(_d + Time.deltaTime / time);
+                float d = reversed ? 1 - _d : _d;
+                img.fillAmount = Easer.Ease(d, EaseType.InOut, EaseFunc.Quart);
+                yield return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SylaLio
+{
+    public static class ExtendedWorkflow
+    {
+        static void LateAwake()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace SylaLio
+{
+public class IInterface : MonoBehaviour
+{
+	void Start ()
+  {
+	
+	}
+	
+	void Update ()
+  {
+	
+	}
+}
+}

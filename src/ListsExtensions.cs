@@ -1,0 +1,556 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace SylaLio
+{
+	/// <summary>
+	/// Path and random-pick helpers. Every Smooth variant works on a copy of the input points and
+	/// returns a new list.
+	/// </summary>
+	public static class ListsExtensions
+	{
+		/// <summary>
+		/// Picks a value in [min, max) that is not in used and records it there. When every slot is
+		/// taken, it logs an error and returns 0 without adding it.
+		/// </summary>
+		public static int FindRandomInt(List<int> used, int min, int max, bool checkAll = true)
+		{
+			// Example: min 2, max 5 gives three slots, so three used values in 2..4 trigger the
+			// bail-out.
+			if (used.Count >= max || used.FindAll((int d) => d >= min && d < max).Count >= max - min)
+			{
+				Debug.LogError("FindRandomInt : all allowed slots are used, return 0");
+				return 0;
+			}
+			int num = Random.Range(min, max);
+			if (used.Exists((int d) => d == num))
+			{
+				// On a collision it draws again; recursion gets deeper as the range fills.
+				return FindRandomInt(used, min, max, checkAll: false);
+			}
+			// This changes the caller's list, so the next call avoids this value.
+			used.Add(num);
+			return num;
+		}
+
+		/// <summary>
+		/// The declared type is IEnumerable, but the object is always a List; RemoveDup relies on
+		/// that for its cast.
+		/// </summary>
+		public static IEnumerable<T> ToList<T>(this IEnumerable<T> array)
+		{
+			return new List<T>(array);
+		}
+
+		/// <summary>
+		/// The int Random.Range excludes its max, so every index is reachable. An empty list throws
+		/// when indexed.
+		/// </summary>
+		public static T GetRandom<T>(this List<T> l)
+		{
+			return l[Random.Range(0, l.Count)];
+		}
+
+		public static T GetRandom<T>(this T[] l)
+		{
+			return l[Random.Range(0, l.Length)];
+		}
+
+		/// <summary>
+		/// The order follows HashSet enumeration, which need not match the input order.
+		/// </summary>
+		public static List<T> RemoveDup<T>(this List<T> l)
+		{
+			return new HashSet<T>(l).ToList() as List<T>;
+		}
+
+		public static T[] RemoveDup<T>(this T[] l)
+		{
+			return new List<T>(new HashSet<T>(l)).ToArray();
+		}
+
+		/// <summary>
+		/// Sum of segment lengths: (0,0,0),(3,0,0),(3,4,0) gives 3 + 4 = 7. Fewer than two points
+		/// gives 0.
+		/// </summary>
+		public static float Magnitude(this List<Vector3> v)
+		{
+			float num = 0f;
+			for (int i = 0; i < v.Count - 1; i++)
+			{
+				num += Vector3.Distance(v[i], v[i + 1]);
+			}
+			return num;
+		}
+
+		public static float Magnitude(this Vector3[] v)
+		{
+			float num = 0f;
+			for (int i = 0; i < v.Length - 1; i++)
+			{
+				num += Vector3.Distance(v[i], v[i + 1]);
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Point at fraction t of the total path length. On the 7-long path above, t 0.5 gives 3.5
+		/// along, which is (3,0.5,0).
+		/// </summary>
+		public static Vector3 LerpOver(this List<Vector3> v, float t)
+		{
+			if (v.Count == 0)
+			{
+				return Vector3.zero;
+			}
+			if (v.Count == 1)
+			{
+				return v[0];
+			}
+			float num = v.Magnitude();
+			float num2 = 0f;
+			for (int i = 0; i < v.Count - 1; i++)
+			{
+				float num3 = Vector3.Distance(v[i], v[i + 1]);
+				// The test is strict, so a t landing exactly on a vertex is placed on the
+				// following segment.
+				if (num3 + num2 > t * num)
+				{
+					maths.Map(t * num, 0f, num, 0f, 1f);
+					// Vector3.Lerp clamps its factor, so a negative t returns v[0].
+					return Vector3.Lerp(v[i], v[i + 1], (num * t - num2) / num3);
+				}
+				num2 += num3;
+			}
+			// Reached only when t * length is not below the full length, for example t >= 1.
+			return v[v.Count - 1];
+		}
+
+		/// <summary>
+		/// Largest Gap magnitude between neighbours; 0 for fewer than two points.
+		/// </summary>
+		public static float MaxMagnitude(this Vector3[] v)
+		{
+			float num = 0f;
+			for (int i = 0; i < v.Length - 1; i++)
+			{
+				num = Mathf.Max(num, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
+			}
+			return num;
+		}
+
+		public static float MaxMagnitude(this List<Vector3> v)
+		{
+			float num = 0f;
+			for (int i = 0; i < v.Count - 1; i++)
+			{
+				num = Mathf.Max(num, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
+			}
+			return num;
+		}
+
+		public static Vector3 LerpOver(this Vector3[] v, float t)
+		{
+			if (v.Length == 0)
+			{
+				return Vector3.zero;
+			}
+			if (v.Length == 1)
+			{
+				return v[0];
+			}
+			float num = v.Magnitude();
+			float num2 = 0f;
+			for (int i = 0; i < v.Length - 1; i++)
+			{
+				float num3 = Vector3.Distance(v[i], v[i + 1]);
+				if (num3 + num2 > t * num)
+				{
+					maths.Map(t * num, 0f, num, 0f, 1f);
+					return Vector3.Lerp(v[i], v[i + 1], (num * t - num2) / num3);
+				}
+				num2 += num3;
+			}
+			return v[v.Length - 1];
+		}
+
+		/// <summary>
+		/// Returns the input list itself, not a copy, when there are too few points: 3 for a loop,
+		/// 2 for an open path.
+		/// </summary>
+		public static List<Vector3> SmoothTyped(this List<Vector3> p, LineSmoothType lst, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			if ((loop && p.Count < 3) || (!loop && p.Count < 2))
+			{
+				return p;
+			}
+			switch (lst)
+			{
+			case LineSmoothType.SmoothNormalizedEqual:
+				return p.SmoothNormalizedEqual(resolution, length, loop, extrapolate);
+			case LineSmoothType.SmoothNormalized:
+				return p.SmoothNormalized(resolution, length, loop, extrapolate);
+			case LineSmoothType.SmoothRelativeLast:
+				return p.SmoothRelativeLast(resolution, length, loop, extrapolate);
+			case LineSmoothType.SmoothAnchored:
+				return p.SmoothAnchored(resolution, length, loop, extrapolate);
+			case LineSmoothType.SmoothDirectionnal:
+				return p.SmoothTangeants(resolution, length, loop, extrapolate);
+			case LineSmoothType.Smooth:
+				return p.Smooth(resolution, length, loop, extrapolate);
+			// Unknown types fall back to SmoothRelativeLast.
+			default:
+				return p.SmoothRelativeLast(resolution, length, loop, extrapolate);
+			}
+		}
+
+		/// <summary>
+		/// Pass one replaces each interior point with two control points around it. Pass two rounds
+		/// every corner of that control polygon with a quadratic Bézier arc.
+		/// </summary>
+		public static List<Vector3> Smooth(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> list3 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (loop)
+			{
+				// Wrapping for a loop: the last point goes in front, and the original first point
+				// (now at index 1) goes at the end.
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			for (int i = 1; i < list.Count - 1; i++)
+			{
+				// Mathf.Lerp clamps extrapolate to [0,1], so it only blends between the two scale
+				// factors.
+				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i] + VectorsExtensions.Gap(list[i - 1], list[i + 1])) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				Vector3 vector2 = VectorsExtensions.Gap(list[i - 1], list[i]) / 4f;
+				Vector3 vector3 = VectorsExtensions.Gap(list[i], list[i + 1]) / 4f;
+				// Share of the incoming side. Sides of 2 and 6 put 0.25 of the offset behind the
+				// point and 0.75 ahead.
+				float num = vector2.magnitude / (vector2.magnitude + vector3.magnitude);
+				vector2 = vector * length * num;
+				vector3 = vector * length * maths.OneMinus(num);
+				list2.Add(list[i] - vector2);
+				list2.Add(list[i] + vector3);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[0]);
+			}
+			else
+			{
+				// Wrapping the control list as well lets pass two round the seam corner of a loop.
+				list2.Insert(0, list2[list2.Count - 1]);
+				list2.Add(list2[1]);
+			}
+			for (int j = 1; j < list2.Count - 1; j++)
+			{
+				// Each arm is at most half the shorter neighbouring edge, so arcs of adjacent
+				// corners never overlap.
+				float num2 = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
+				Vector3 vector4 = list2[j] + (list2[j - 1] - list2[j]).normalized * num2 * length;
+				Vector3 vector5 = list2[j] + (list2[j + 1] - list2[j]).normalized * num2 * length;
+				list3.Add(vector4);
+				// Samples strictly between 0 and 1, because the arc ends are added separately.
+				// Resolution 4 adds 0.25, 0.5 and 0.75, giving five points per corner.
+				for (float num3 = 1f / (float)resolution; num3 <= 1f - 1f / (float)resolution; num3 += 1f / (float)resolution)
+				{
+					// Quadratic Bézier with the corner itself as the control point.
+					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list2[j], num3), Vector3.Lerp(list2[j], vector5, num3), num3);
+					list3.Add(vector6);
+				}
+				list3.Add(vector5);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[list2.Count - 1]);
+			}
+			return list3;
+		}
+
+		/// <summary>
+		/// Same two passes as Smooth, but both control points sit at equal offsets and there is no
+		/// length-ratio split.
+		/// </summary>
+		public static List<Vector3> SmoothTangeants(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> list3 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (loop)
+			{
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			for (int i = 1; i < list.Count - 1; i++)
+			{
+				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i] + VectorsExtensions.Gap(list[i - 1], list[i + 1])) / 8f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				list2.Add(list[i] - vector);
+				list2.Add(list[i] + vector);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[0]);
+			}
+			else
+			{
+				list2.Insert(0, list2[list2.Count - 1]);
+				list2.Add(list2[1]);
+			}
+			for (int j = 1; j < list2.Count - 1; j++)
+			{
+				float num = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
+				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
+				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
+				list3.Add(vector2);
+				for (float num2 = 1f / (float)resolution; num2 <= 1f - 1f / (float)resolution; num2 += 1f / (float)resolution)
+				{
+					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
+					list3.Add(vector4);
+				}
+				list3.Add(vector3);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[list2.Count - 1]);
+			}
+			return list3;
+		}
+
+		/// <summary>
+		/// Like SmoothTangeants, but the offset comes only from the previous-to-next neighbour gap,
+		/// divided by 4.
+		/// </summary>
+		public static List<Vector3> SmoothAnchored(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> list3 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (loop)
+			{
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			for (int i = 1; i < list.Count - 1; i++)
+			{
+				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i + 1]) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				list2.Add(list[i] - vector);
+				list2.Add(list[i] + vector);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[0]);
+			}
+			else
+			{
+				list2.Insert(0, list2[list2.Count - 1]);
+				list2.Add(list2[1]);
+			}
+			for (int j = 1; j < list2.Count - 1; j++)
+			{
+				float num = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
+				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
+				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
+				list3.Add(vector2);
+				for (float num2 = 1f / (float)resolution; num2 <= 1f - 1f / (float)resolution; num2 += 1f / (float)resolution)
+				{
+					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
+					list3.Add(vector4);
+				}
+				list3.Add(vector3);
+			}
+			if (!loop)
+			{
+				list3.Add(list2[list2.Count - 1]);
+			}
+			return list3;
+		}
+
+		/// <summary>
+		/// No control-point pass. Corners are rounded directly on the points, with arms of half the
+		/// shorter edge.
+		/// </summary>
+		public static List<Vector3> SmoothNormalizedEqual(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			else
+			{
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (extrapolate > 0f)
+			{
+				// This runs in place and in order, so point i already sees the moved point i-1.
+				for (int i = 1; i < list.Count - 1; i++)
+				{
+					float num = Mathf.Min(Vector3.Distance(list[i - 1], list[i]) / 2f, Vector3.Distance(list[i + 1], list[i]) / 2f);
+					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num * length;
+					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num * length;
+					// Midpoint (t 0.5) of the corner arc; each point is pulled toward it by
+					// extrapolate.
+					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
+					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+				}
+			}
+			for (int j = 1; j < list.Count - 1; j++)
+			{
+				float num2 = Mathf.Min(Vector3.Distance(list[j - 1], list[j]) / 2f, Vector3.Distance(list[j + 1], list[j]) / 2f);
+				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num2 * length;
+				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num2 * length;
+				list2.Add(vector4);
+				for (float num3 = 1f / (float)resolution; num3 <= 1f - 1f / (float)resolution; num3 += 1f / (float)resolution)
+				{
+					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num3), Vector3.Lerp(list[j], vector5, num3), num3);
+					list2.Add(vector6);
+				}
+				list2.Add(vector5);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			return list2;
+		}
+
+		/// <summary>
+		/// Unlike SmoothNormalizedEqual, each arm is half of its own edge, so arcs can be
+		/// asymmetric and may overlap the next corner's arc.
+		/// </summary>
+		public static List<Vector3> SmoothNormalized(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			else
+			{
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (extrapolate > 0f)
+			{
+				for (int i = 1; i < list.Count - 1; i++)
+				{
+					float num = Vector3.Distance(list[i - 1], list[i]) / 2f;
+					float num2 = Vector3.Distance(list[i + 1], list[i]) / 2f;
+					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num * length;
+					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num2 * length;
+					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
+					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+				}
+			}
+			for (int j = 1; j < list.Count - 1; j++)
+			{
+				float num3 = Vector3.Distance(list[j - 1], list[j]) / 2f;
+				float num4 = Vector3.Distance(list[j + 1], list[j]) / 2f;
+				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num3 * length;
+				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num4 * length;
+				list2.Add(vector4);
+				for (float num5 = 1f / (float)resolution; num5 <= 1f - 1f / (float)resolution; num5 += 1f / (float)resolution)
+				{
+					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num5), Vector3.Lerp(list[j], vector5, num5), num5);
+					list2.Add(vector6);
+				}
+				list2.Add(vector5);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			return list2;
+		}
+
+		/// <summary>
+		/// The incoming arm takes whatever the previous corner left of the shared edge, so
+		/// consecutive arcs meet. The outgoing arm is capped by that remainder.
+		/// </summary>
+		public static List<Vector3> SmoothRelativeLast(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
+		{
+			List<Vector3> list = new List<Vector3>(_p);
+			List<Vector3> list2 = new List<Vector3>();
+			length = maths.Clamp01(length);
+			if (!loop)
+			{
+				list2.Add(list[0]);
+			}
+			else
+			{
+				list.Insert(0, list[list.Count - 1]);
+				list.Add(list[1]);
+			}
+			if (extrapolate > 0f)
+			{
+				for (int i = 1; i < list.Count - 1; i++)
+				{
+					float num = Mathf.Min(Vector3.Distance(list[maths.loop(i - 2, list.Count)], list[i - 1]) / 2f, Vector3.Distance(list[i], list[i - 1]) / 2f);
+					// Example: an edge before of 4 and this edge of 10 give num = min(2,5) = 2 and
+					// an incoming arm of 8.
+					float num2 = Vector3.Distance(list[i - 1], list[i]) - num;
+					float num3 = Mathf.Min(Vector3.Distance(list[i - 1], list[i]) / 2f, Vector3.Distance(list[i + 1], list[i]) / 2f, num2);
+					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num2 * length;
+					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num3 * length;
+					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
+					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+				}
+			}
+			for (int j = 1; j < list.Count - 1; j++)
+			{
+				float num4 = Mathf.Min(Vector3.Distance(list[maths.loop(j - 2, list.Count)], list[j - 1]) / 2f, Vector3.Distance(list[j], list[j - 1]) / 2f);
+				float num5 = Vector3.Distance(list[j - 1], list[j]) - num4;
+				float num6 = Mathf.Min(Vector3.Distance(list[j - 1], list[j]) / 2f, Vector3.Distance(list[j + 1], list[j]) / 2f, num5);
+				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num5 * length;
+				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num6 * length;
+				list2.Add(vector4);
+				for (float num7 = 1f / (float)resolution; num7 <= 1f - 1f / (float)resolution; num7 += 1f / (float)resolution)
+				{
+					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num7), Vector3.Lerp(list[j], vector5, num7), num7);
+					list2.Add(vector6);
+				}
+				list2.Add(vector5);
+			}
+			if (!loop)
+			{
+				list2.Add(list[list.Count - 1]);
+			}
+			return list2;
+		}
+	}
+}
