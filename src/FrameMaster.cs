@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 namespace SylaLio
 {
-    public enum Temporisation { Before, While, After }
-
     /// <summary>
     /// A screen panel that slides in from wayIn when focused and out when another panel takes
     /// focus.

@@ -16,7 +16,7 @@ namespace SylaLio
         {
             get
             {
-                return transform.localPosition.ToAngle() / 360;
+                return transform.localPosition.ToAngle(DirectionAxis.z) / 360;
             }
             set
             {

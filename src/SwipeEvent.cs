@@ -14,7 +14,7 @@ public class SwipeEvent : MonoBehaviour {
   private static int minDistance = 100;
   private static int maxDistance = 300;
   private static int pixelsPerSeconds = 1000;
-  public WayIn swipe = WayIn.Down;
+  public WayIn swipe = WayIn.Bottom;
   public UnityEvent unityEvent;
   public float degree;
 

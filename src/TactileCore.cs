@@ -47,13 +47,6 @@ namespace SylaLio
         SmoothNormalized,
         SmoothRelativeLast
     }
-    public enum WayIn
-    {
-        Right,
-        Up,
-        Left,
-        Down,
-    }
     public enum TactileBehaviour
     {
         rescale,

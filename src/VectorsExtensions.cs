@@ -372,7 +372,7 @@ namespace SylaLio
         /// <summary>
         /// Uses a separate t per axis. Mathf.Lerp clamps each t to 0..1.
         /// </summary>
-        public static Vector3 Lerp(Vector3 a, Vector3 b, Vector3 t)
+        public static Vector3 Lerp(this Vector3 a, Vector3 b, Vector3 t)
         {
             return new Vector3(Mathf.Lerp(a.x, b.x, t.x), Mathf.Lerp(a.y, b.y, t.y), Mathf.Lerp(a.z, b.z, t.z));
         }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 namespace SylaLio
@@ -18,6 +19,42 @@ namespace SylaLio
             foreach ( Transform child in gameObject.transform ) 
             {
                 child.gameObject.EnableRecursive<T>(enable);
+            }
+        }
+
+        /// <summary>
+        /// Clones the object under the same parent, with the same local pose, as its last
+        /// sibling. The copy keeps the original's active state; callers name it and set it
+        /// active themselves.
+        /// </summary>
+        public static GameObject Duplicate(this GameObject gameObject)
+        {
+            return Object.Instantiate(gameObject, gameObject.transform.parent);
+        }
+
+        /// <summary>
+        /// Applies SetActive(active) after delay seconds of scaled time, on the
+        /// SingletonCoroutineHandler, so it still happens if this object has no running
+        /// MonoBehaviour. A delay of 0 or less applies it now.
+        /// </summary>
+        public static void SetActive(this GameObject gameObject, bool active, float delay)
+        {
+            if (delay <= 0)
+            {
+                gameObject.SetActive(active);
+                return;
+            }
+
+            SingletonManager.GetSingle<SingletonCoroutineHandler>().StartCoroutine(SetActiveLater(gameObject, active, delay));
+        }
+
+        static IEnumerator SetActiveLater(GameObject gameObject, bool active, float delay)
+        {
+            yield return new WaitForSeconds(delay);
+            // The object may have been destroyed meanwhile.
+            if (gameObject)
+            {
+                gameObject.SetActive(active);
             }
         }
     }

@@ -67,7 +67,7 @@ namespace SylaLio
         /// Unclamped linear map from [amin, amax] to [bmin, bmax]: 5 in 0..10 mapped to 100..200
         /// gives 150. amin equal to amax divides by zero.
         /// </summary>
-        public static float Map(float _value, float amin, float amax, float bmin, float bmax)
+        public static float Map(this float _value, float amin, float amax, float bmin, float bmax)
         {
             amax -= amin;
             _value -= amin;
@@ -79,7 +79,7 @@ namespace SylaLio
         /// 15/10 = 1. amin equal to amax throws DivideByZeroException, and a large _value * bmax
         /// can overflow.
         /// </summary>
-        public static int Map(int _value, int amin, int amax, int bmin, int bmax)
+        public static int Map(this int _value, int amin, int amax, int bmin, int bmax)
         {
             amax -= amin;
             _value -= amin;

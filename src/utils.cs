@@ -124,6 +124,32 @@ namespace SylaLio
             return Vector2ToDegree(position);
         }
 
+        /// <summary>
+        /// Counter-clockwise from +x: 0 -&gt; (1,0), 90 -&gt; (0,1), 180 -&gt; (-1,0).
+        /// </summary>
+        public static Vector2 ToVectorRot(this float degrees)
+        {
+            return degreeToVector2(degrees, false, false);
+        }
+
+        /// <summary>
+        /// Vector3ToDegree as an extension. The default y gives the yaw, atan2(x, z): (1,0,0) -&gt;
+        /// 90. z gives the angle in the XY plane counter-clockwise from +x, the reverse of
+        /// ToVectorRot.
+        /// </summary>
+        public static float ToAngle(this Vector3 direction, DirectionAxis axis = DirectionAxis.y)
+        {
+            return Vector3ToDegree(direction, axis);
+        }
+
+        /// <summary>
+        /// Clockwise from +x, in [0, 360): right -&gt; 0, down -&gt; 90, left -&gt; 180, up -&gt; 270.
+        /// </summary>
+        public static float ToAngle(this Vector2 direction)
+        {
+            return Vector2ToDegree(direction, true, false);
+        }
+
 
         /// <summary>
         /// Handlers are matched by delegate equality. A null event has no handlers and returns

@@ -12,7 +12,8 @@ namespace SylaLio.Fade
     {
         /// <summary>
         /// Each dictionary keeps at most one animation per target. A new request for the same
-        /// target replaces the running one instead of stacking with it.
+        /// target replaces the running one instead of stacking with it. A request with a delay is
+        /// only made once due (see Deferred), so it never cancels an earlier fade due before it.
         /// </summary>
         private static Dictionary<Renderer, fadinRenderer> renderers = new Dictionary<Renderer, fadinRenderer>();
         private static Dictionary<TextMesh, fadinGraphic> textMeshes = new Dictionary<TextMesh, fadinGraphic>();
@@ -378,11 +379,37 @@ namespace SylaLio.Fade
         }
 
         /// <summary>
-        /// A time of zero or less sets the colour at once and returns. This also keeps a zero
-        /// divisor out of the per-frame step.
+        /// A request with a delay waits here, in seconds of its clock, and is made once due: until
+        /// then it changes nothing, and then its start is read from the target as it is. Returns
+        /// true when the request was deferred.
+        /// </summary>
+        private bool Deferred(Object target, float delay, bool ignoreTimeScale, System.Action request)
+        {
+            if (delay <= 0)
+            {
+                return false;
+            }
+            StartCoroutine(RequestWhenDue(target, delay, ignoreTimeScale, request));
+            return true;
+        }
+        private System.Collections.IEnumerator RequestWhenDue(Object target, float delay, bool ignoreTimeScale, System.Action request)
+        {
+            float due = (ignoreTimeScale ? Time.unscaledTime : Time.time) + delay;
+            yield return new WaitUntil(() => (ignoreTimeScale ? Time.unscaledTime : Time.time) >= due);
+            // A target destroyed while waiting is dropped.
+            if (target != null)
+            {
+                request();
+            }
+        }
+
+        /// <summary>
+        /// A time of zero or less sets the colour at once, once any delay has passed, and returns.
+        /// This also keeps a zero divisor out of the per-frame step.
         /// </summary>
         public void Fade(Material o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = target;
@@ -404,6 +431,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(Material o, float alpha, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, alpha, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
@@ -423,6 +451,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(Renderer o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, target, time, 0, ease, ignoreTimeScale))) return;
             // The immediate path writes sharedMaterials, so every renderer sharing those materials
             // changes at once.
             if (time <= 0)
@@ -454,6 +483,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(Renderer o, float alpha, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, alpha, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 for (int i = 0; i < o.sharedMaterials.Length; i++)
@@ -482,6 +512,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(UnityEngine.UI.Graphic o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = target;
@@ -498,6 +529,7 @@ namespace SylaLio.Fade
         }
         public void Fade(UnityEngine.UI.Graphic o, float alpha, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, alpha, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
@@ -517,6 +549,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(SpriteRenderer o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = target;
@@ -533,6 +566,7 @@ namespace SylaLio.Fade
         }
         public void Fade(SpriteRenderer o, float alpha, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, alpha, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
@@ -553,6 +587,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fade(TextMesh o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = target;
@@ -569,6 +604,7 @@ namespace SylaLio.Fade
         }
         public void Fade(TextMesh o, float alpha, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fade(o, alpha, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
@@ -588,6 +624,7 @@ namespace SylaLio.Fade
         /// </summary>
         public void Fill(Image o, float target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fill(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.fillAmount = target;
@@ -605,10 +642,11 @@ namespace SylaLio.Fade
 
         /// <summary>
         /// Starts from the current remapedFillAmount, and a time of zero or less sets the value
-        /// immediately.
+        /// immediately once any delay has passed.
         /// </summary>
         public void Fill(CustomFillImage o, float target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
+            if (Deferred(o, delay, ignoreTimeScale, () => Fill(o, target, time, 0, ease, ignoreTimeScale))) return;
             if (time <= 0)
             {
                 o.remapedFillAmount = target;

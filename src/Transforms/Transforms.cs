@@ -175,7 +175,7 @@ namespace SylaLio.Transforms
 
                 if ( moving[o].Count > 1 )
                 {
-                    moving[o] = moving[o].OrderByDescending(x => x.t).ToList();
+                    moving[o] = moving[o].OrderByDescending(x => x.t).ToList() as List<trMod>;
                 }
             }
             else
@@ -195,7 +195,7 @@ namespace SylaLio.Transforms
 
                 if (moving[o].Count > 1)
                 {
-                    moving[o] = moving[o].OrderByDescending(x => x.t).ToList();
+                    moving[o] = moving[o].OrderByDescending(x => x.t).ToList() as List<trMod>;
                 }
             }
             else
