@@ -244,6 +244,8 @@ namespace SylaLio
         // Runs once per frame
         void Update()
         {
+            // The sources and the queue are shared: only the first manager drives them.
+            if (Instance != this) return;
             if (queueMusic != null || nextMusic != null)
             {
                 // If the queue is empty, the waiting clip is moved into it.

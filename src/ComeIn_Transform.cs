@@ -11,11 +11,11 @@ namespace SylaLio
             base.Start();
         }
 
-        public override void OnEnable()
+        void Awake()
         {
-            // Captured on every enable, before Start runs; the z value is dropped.
+            // Captured once, so a panel deactivated while hidden does not make the hidden spot
+            // the origin; the z value is dropped.
             origin = transform.localPosition;
-            base.OnEnable();
         }
 
         public override void Hide()

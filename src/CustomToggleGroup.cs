@@ -71,17 +71,16 @@ namespace SylaLio
             if (maxToggles > 0)
             {
                 // New entries are appended, so the oldest are at the front and are switched off
-                // first. With 5 active and a maximum of 3, num is 1: the loop switches off entries
-                // 0 and 1, and RemoveRange drops one entry.
+                // first. They leave the list before switching off, which notifies this group again.
                 if (ActiveToggles.Count > maxToggles)
                 {
-                    int num = ActiveToggles.Count - maxToggles - 1;
+                    List<ScriptableUIToggleAddon> oldest = ActiveToggles.GetRange(0, ActiveToggles.Count - maxToggles);
+                    ActiveToggles.RemoveRange(0, oldest.Count);
 
-                    for (int i = 0; i <= num; i++)
+                    foreach (var toggle in oldest)
                     {
-                        ActiveToggles[i].isOn = false;
+                        toggle.isOn = false;
                     }
-                    ActiveToggles.RemoveRange(0, num);
                 }
             }
             // then Min

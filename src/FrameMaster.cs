@@ -63,10 +63,10 @@ namespace SylaLio
         Vector2 decoilOrigin { get { return new Vector2(rt.pivot.x * parent.rect.width, rt.pivot.y * parent.rect.height) - parentSize / 2f; } }
 
         /// <summary>
-        /// Angle is 90 for Top, plus 90 per WayIn step; the direction is scaled by parent size plus
-        /// Margin, e.g. 1952x1112 for 1920x1080.
+        /// Angle is 90 for Top, minus 90 per WayIn step (clockwise, so Right hides at +x); the
+        /// direction is scaled by parent size plus Margin, e.g. 1952x1112 for 1920x1080.
         /// </summary>
-        public Vector2 GetHiddenDecoil(WayIn? way = null) { return (((int)(way != null ? way : wayIn) * 90f + 90).ToVectorRot()) * (parentSize + Margin) + decoilOrigin; }
+        public Vector2 GetHiddenDecoil(WayIn? way = null) { return ((90 - (int)(way != null ? way : wayIn) * 90f).ToVectorRot()) * (parentSize + Margin) + decoilOrigin; }
 
         private void Awake()
         {
@@ -74,7 +74,7 @@ namespace SylaLio
             // The parent must be a RectTransform or this cast throws.
             parent = (RectTransform)transform.parent;
 
-            hasFocus = skipStartPosition;
+            hadFocus = hasFocus = skipStartPosition;
             if (hasFocus) currentFM = this;
 
             Replace(ScreenManager.screenSize);
@@ -113,8 +113,8 @@ namespace SylaLio
         }
 
         /// <summary>
-        /// Shared by all panels; clearing it ends every running Transition loop early, after which
-        /// its exit steps still run.
+        /// Shared by all panels: set when a Transition starts and cleared when one ends; the
+        /// FrameMasterManager reads it.
         /// </summary>
         public static bool transiting;
 
@@ -169,7 +169,7 @@ namespace SylaLio
             yield return StartCoroutine(HandleFocus(exiting));
             Vector2 hiddenPos = GetHiddenDecoil(way);
             Vector2 start = exiting ? decoilOrigin : hiddenPos;
-            while (d < 1 && transiting)
+            while (d < 1)
             {
                 d = Mathf.Clamp01(d + Time.deltaTime / transitionTime);
                 move = Vector2.Lerp(start, exiting ? hiddenPos : decoilOrigin, Easer.Ease(d, EaseType.Out, EaseFunc.Quart));

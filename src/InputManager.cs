@@ -162,7 +162,7 @@ public class InputManager : Singleton<InputManager> {
   /// <returns></returns>
   public static bool GetButtonState (ref ButtonState state, string button, bool clampMagnitude = true) {
     // The first tactile button with this name supplies its state, even when that state is up. From
-    // the Input Manager, the first two branches cover every case, so only down or up is reported.
+    // the Input Manager, the frame of a press or release is checked before held down or up.
     foreach (ITactileButton butt in tactileButtons) {
       if (butt.buttonName == (button)) {
         state = butt.state;
@@ -170,17 +170,17 @@ public class InputManager : Singleton<InputManager> {
       }
     }
     if (IsButtonAvailable (button)) {
-      if (Input.GetButton (button)) {
-        state = ButtonState.down;
-        return true;
-      } else if ((!Input.GetButton (button))) {
-        state = ButtonState.up;
-        return true;
-      } else if (Input.GetButtonDown (button)) {
+      if (Input.GetButtonDown (button)) {
         state = ButtonState.pressed;
         return true;
       } else if (Input.GetButtonUp (button)) {
         state = ButtonState.released;
+        return true;
+      } else if (Input.GetButton (button)) {
+        state = ButtonState.down;
+        return true;
+      } else if ((!Input.GetButton (button))) {
+        state = ButtonState.up;
         return true;
       }
     }

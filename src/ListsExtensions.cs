@@ -421,8 +421,8 @@ namespace SylaLio
 					float num = Mathf.Min(Vector3.Distance(list[i - 1], list[i]) / 2f, Vector3.Distance(list[i + 1], list[i]) / 2f);
 					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num * length;
 					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num * length;
-					// Midpoint (t 0.5) of the corner arc; each point is pulled toward it by
-					// extrapolate.
+					// Midpoint (t 0.5) of the corner arc; each point is pushed away from it by
+					// extrapolate, so the arc passes nearer the original corner.
 					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
 					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
 				}

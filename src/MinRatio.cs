@@ -27,7 +27,7 @@ namespace SylaLio
         void Check(Vector2Int screen)
         {
             // Example: a screen ratio of 2.4 gives 2.1666667, and 1.5 gives 1.7777778.
-            arf.aspectRatio = screenRatioMinMax.y.Min(ScreenManager.screenRatio).Max(screenRatioMinMax.x);
+            arf.aspectRatio = screenRatioMinMax.y.Min((float)screen.x / screen.y).Max(screenRatioMinMax.x);
         }
     }
 }

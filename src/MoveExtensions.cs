@@ -32,11 +32,11 @@ namespace SylaLio
             Vector3 localPosition = transform.right * relativeDirection.x + transform.forward * relativeDirection.z + transform.up * relativeDirection.y;
             if (transform.GetComponent<MonoBehaviour>())
             {
-                transform.GetComponent<MonoBehaviour>().StartCoroutine(MoveCoroutine(transform, transform.localPosition + localPosition, time, delay, type, func));
+                transform.GetComponent<MonoBehaviour>().StartCoroutine(MoveCoroutine(transform, transform.position + localPosition, time, delay, type, func));
             }
             else
             {
-                SingletonManager.GetSingle<SingletonCoroutineHandler>().StartCoroutine(MoveCoroutine(transform, transform.localPosition + localPosition, time, delay, type, func));
+                SingletonManager.GetSingle<SingletonCoroutineHandler>().StartCoroutine(MoveCoroutine(transform, transform.position + localPosition, time, delay, type, func));
             }
         }
 

@@ -58,7 +58,7 @@ namespace SylaLio
 
             if (material) v = material.GetFloat(materialValueName);
             if (renderer) v = renderer.materials[0].GetFloat(materialValueName);
-            if (sharedRenderer) v = sharedRenderer.materials[0].GetFloat(materialValueName);
+            if (sharedRenderer) v = sharedRenderer.sharedMaterials[0].GetFloat(materialValueName);
 
             // Resumes from the current value when it lies strictly inside the range. Example: tMin
             // 0, tMax 1: 0.4 resumes from 0.4, while 1 on a forward run restarts from 0.

@@ -54,14 +54,14 @@ namespace SylaLio
 
         public static Transform GetPool(string poolName)
         {
-            // One pool object is created per name on first request and parented under the
-            // container.
-            if (!pools.ContainsKey(poolName))
+            // One pool object is created per name on first request, or again once it has been
+            // destroyed (with a scene), and parented under the container.
+            if (!pools.ContainsKey(poolName) || !pools[poolName])
             {
                 GameObject go = new GameObject(poolName);
                 go.transform.parent = poolsContainer.transform;
 
-                pools.Add(poolName, go.transform);
+                pools[poolName] = go.transform;
             }
 
             return pools[poolName];

@@ -43,10 +43,6 @@ namespace SylaLio
                 );
             }
 
-            // Assigns world rotation after both branches, replacing what they set. The blend
-            // repeats every second of Time.time.
-            transform.rotation = Quaternion.Lerp(min, max, maths.modulo(Time.time,1));
-
         }
 
     }

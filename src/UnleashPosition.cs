@@ -29,7 +29,7 @@ namespace SylaLio
                 // On the final frame t can pass 1, and the curves are evaluated there before the
                 // loop ends.
                 t = (Time.time - time) / animTime;
-                transform.localPosition = origin + new Vector3(x.Evaluate(t), y.Evaluate(t), transform.localPosition.z) * distance;
+                transform.localPosition = origin + new Vector3(x.Evaluate(t), y.Evaluate(t), 0) * distance;
                 yield return null;
             }
         }

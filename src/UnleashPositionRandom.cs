@@ -25,7 +25,7 @@ namespace SylaLio
             Vector3 target = new Vector3(
                 Random.Range(minBox.x, maxBox.x),
                 Random.Range(minBox.y, maxBox.y),
-                origin.z
+                0
                 );
 
             while (t < 1)

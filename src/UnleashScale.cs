@@ -32,7 +32,7 @@ namespace SylaLio
             {
                 t = (Time.time - time) / animTime;
                 // For example, a curve value of 1.2 with size 2 gives scale 2.4.
-                transform.localScale = new Vector3(x.Evaluate(t), y.Evaluate(t), transform.localScale.z) * size;
+                transform.localScale = new Vector3(x.Evaluate(t) * size, y.Evaluate(t) * size, transform.localScale.z);
                 yield return null;
             }
         }

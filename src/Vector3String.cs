@@ -32,15 +32,13 @@ namespace SylaLio
             z = ((int)v.z).ToCString();
         }
         /// <summary>
-        /// Needs at least two separators; with fewer, all three parts keep "0". The search stops at
+        /// Needs at least two separators; with fewer, all three parts encode 0. The search stops at
         /// the second separator, so everything after it goes into z. The value -10 marks a
         /// separator not yet found.
         /// </summary>
         public Vector3String(string encodedVString)
         {
-            x = "0";
-            y = "0";
-            z = "0";
+            x = y = z = 0.ToCString();
             int separatorsIndexBegining = -10;
             int separatorsIndexEnding = -10;
             for (int i = 0; i < encodedVString.Length; i++)

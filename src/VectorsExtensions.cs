@@ -57,7 +57,7 @@ namespace SylaLio
             return false;
         }
         float SensibilityScore = (start - end).magnitude / (resolution*1.5f);
-        float SensibilityPass = (start - end).magnitude / (resolution+1);  
+        float SensibilityPass = 1f / (resolution+1);  
  
             for (float pass = SensibilityPass/2; pass < 1; pass += SensibilityPass)
                 if ((pos - Vector3.Lerp(start, end, pass)).magnitude < SensibilityScore)
@@ -74,7 +74,7 @@ namespace SylaLio
                 return false;
             }
             float SensibilityScore = (start - end).magnitude / (resolution*1.5f);
-            float SensibilityPass = (start - end).magnitude / (resolution+1);  
+            float SensibilityPass = 1f / (resolution+1);  
      
                 for (float pass = SensibilityPass/2; pass < 1; pass += SensibilityPass)
                     if ((pos - Vector2.Lerp(start, end, pass)).magnitude < SensibilityScore)
@@ -258,12 +258,12 @@ namespace SylaLio
             }
             if (v.x < Min.x)
             {
-                v.y *= maths.Abs(Max.x / v.x);
+                v.y *= maths.Abs(Min.x / v.x);
                 v.x = Min.x;
             }
             if (v.y < Min.y)
             {
-                v.x *= maths.Abs(Max.y / v.y);
+                v.x *= maths.Abs(Min.y / v.y);
                 v.y = Min.y;
             }
             return v;
@@ -416,13 +416,11 @@ namespace SylaLio
         }
         public static Vector3 EulerGap(this Vector3 v, Vector3 t)
         {
-            utils.EulersGap(v, t);
-            return v;
+            return utils.EulersGap(v, t);
         }
         public static Vector2 EulerGap(this Vector2 v, Vector2 t)
         {
-            utils.EulersGap(v, t);
-            return v;
+            return utils.EulersGap(v, t);
         }
 
         /// <summary>

@@ -404,8 +404,9 @@ namespace SylaLio.Fade
         }
 
         /// <summary>
-        /// A time of zero or less sets the colour at once, once any delay has passed, and returns.
-        /// This also keeps a zero divisor out of the per-frame step.
+        /// A time of zero or less sets the colour at once, once any delay has passed, ends the
+        /// target's running fade and returns. This also keeps a zero divisor out of the per-frame
+        /// step.
         /// </summary>
         public void Fade(Material o, Color target, float time = 0.3f, float delay = 0, bool ease = true, bool ignoreTimeScale = false)
         {
@@ -413,6 +414,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = target;
+                sharedMaterials.Remove(o);
                 return;
             }
             // The start colour is the material's current colour, so interrupting a running fade
@@ -435,6 +437,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
+                sharedMaterials.Remove(o);
                 return;
             }
             if (sharedMaterials.ContainsKey(o))
@@ -460,6 +463,7 @@ namespace SylaLio.Fade
                 {
                     o.sharedMaterials[i].color = target;
                 }
+                renderers.Remove(o);
                 return;
             }
             // Start and end colours are stored per material slot, indexed in step with materials.
@@ -490,6 +494,7 @@ namespace SylaLio.Fade
                 {
                     o.sharedMaterials[i].color = new Color(o.sharedMaterials[i].color.r, o.sharedMaterials[i].color.g, o.sharedMaterials[i].color.b, alpha);
                 }
+                renderers.Remove(o);
                 return;
             }
             Color[] start = new Color[o.materials.Length], end = new Color[o.materials.Length];
@@ -516,6 +521,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = target;
+                graphics.Remove(o);
                 return;
             }
             if (graphics.ContainsKey(o))
@@ -533,6 +539,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
+                graphics.Remove(o);
                 return;
             }
             if (graphics.ContainsKey(o))
@@ -553,6 +560,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = target;
+                spriteRenderers.Remove(o);
                 return;
             }
             if (spriteRenderers.ContainsKey(o))
@@ -570,6 +578,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
+                spriteRenderers.Remove(o);
                 return;
             }
             if (spriteRenderers.ContainsKey(o))
@@ -591,6 +600,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = target;
+                textMeshes.Remove(o);
                 return;
             }
             if (textMeshes.ContainsKey(o))
@@ -608,6 +618,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.color = new Color(o.color.r, o.color.g, o.color.b, alpha);
+                textMeshes.Remove(o);
                 return;
             }
             if (textMeshes.ContainsKey(o))
@@ -628,6 +639,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.fillAmount = target;
+                filling.Remove(o);
                 return;
             }
             if (filling.ContainsKey(o))
@@ -650,6 +662,7 @@ namespace SylaLio.Fade
             if (time <= 0)
             {
                 o.remapedFillAmount = target;
+                customFilling.Remove(o);
                 return;
             }
             if (customFilling.ContainsKey(o))

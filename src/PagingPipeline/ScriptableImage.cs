@@ -35,7 +35,7 @@ namespace SylaLio.PagingPipeline
                 color.Apply(obj);
             }
 
-            RectTransform rect = obj.transform.ToRect();
+            RectTransform rect = obj.transform as RectTransform;
             if ( rect )
             {
                 // Size is set only on an axis whose anchors coincide, so stretched axes keep their

@@ -89,9 +89,6 @@ namespace SylaLio.Transforms
                     if (curMod.t >= 1)
                     {
                         performed.Add(curMod);
-
-                        if ( pair.Value.Count > ( i + 1 ) )
-                            pair.Value[i+1].start = transform.position; 
                     }
 
                     // Only the first entry moves the transform. Vector3.Lerp clamps t, so a frame
@@ -132,6 +129,11 @@ namespace SylaLio.Transforms
                             }
                         }
                     }
+
+                    // A finished entry hands the point it left the transform at to the next one,
+                    // in that entry's space.
+                    if (curMod.t >= 1 && pair.Value.Count > ( i + 1 ))
+                        pair.Value[i+1].start = pair.Value[i+1].local ? pair.Key.localPosition : pair.Key.position;
                 }
                 
                 // Entries are removed by reference after the loop, so the indices used above stay

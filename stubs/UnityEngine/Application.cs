@@ -52,16 +52,21 @@ namespace UnityEngine
             }
         }
 
-        // The host the stand-in runs on, as a standalone player.
+        // The host the stand-in runs on, as a standalone player, unless the host set another one.
         public static RuntimePlatform platform
         {
             get
             {
+                if (m_Platform.HasValue) return m_Platform.Value;
                 if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
                 if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
                 return RuntimePlatform.LinuxPlayer;
             }
         }
+
+        // Stand-in only: the host plays another platform (a phone, say) until ResetState.
+        static RuntimePlatform? m_Platform;
+        public static void SetPlatform(RuntimePlatform platform) { m_Platform = platform; }
 
         public static int targetFrameRate { get; set; } = -1;
 
@@ -94,6 +99,7 @@ namespace UnityEngine
         {
             logMessageReceivedThreaded = null;
             onBeforeRender = null;
+            m_Platform = null;
             targetFrameRate = -1;
             lastOpenedURL = null;
             quitRequested = false;

@@ -72,6 +72,16 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
+        /// <summary>Sends a player message with its value (e.g. OnApplicationFocus, OnApplicationPause) to every active behaviour, as the player does.</summary>
+        public static void SendToAll(string message, bool value)
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+            {
+                MethodInfo m = FindMethod(mb.GetType(), message, false);
+                if (m != null && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value });
+            }
+        }
+
         /// <summary>
         /// Ends the play session as leaving play mode does (every object destroyed with OnDisable and OnDestroy),
         /// clears the engine's static state and re-arms the [RuntimeInitializeOnLoadMethod] methods for the next one.
@@ -80,6 +90,12 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parentValue == null) DestroyNow(go);
+            // Objects made by OnDisable/OnDestroy during the teardown end with the session too.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();

@@ -383,15 +383,16 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Unity's serializer leaves no serialized list, array or [Serializable] class field null.</summary>
+        /// <summary>Unity's serializer leaves no serialized string, list, array or [Serializable] class field null.</summary>
         internal static void FillNullFields(object target, int depth)
         {
             if (depth > 7) return;
             foreach (FieldInfo f in AllFields(target.GetType()))
             {
                 Type t = f.FieldType;
-                if (!IsSerialized(f) || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t) || t == typeof(string)) continue;
-                if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                if (!IsSerialized(f) || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t)) continue;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (t.IsClass && !t.IsAbstract && SerializableType(t) && !typeof(Delegate).IsAssignableFrom(t))
                 {
