@@ -75,6 +75,8 @@ namespace SylaLio
                 // Load Message
                 var msg = messages.Dequeue();
                 Text t = pair ? t1 : t2;
+                // The last message's bump outlasts its stamp; stopped so it cannot rescale this one.
+                t.StopAllCoroutines();
 
                 t.text = msg;
                 t.transform.SetScale(1);
