@@ -30,9 +30,9 @@ public class SwipeEvent : MonoBehaviour {
   }
   bool isLookingAt (Vector2 mouvement) {
     degree = mouvement.ToAngle ();
-    // The angle is offset by 90, wrapped to 0..360, divided by 90 and rounded. Each WayIn value
-    // therefore covers a 90° sector.
-    if (Mathf.RoundToInt (Mathf.Repeat (degree + 90, 360) / 90) == (int) swipe) {
+    // The angle is offset by 90, wrapped to 0..360, divided by 90, rounded and wrapped to 0..3.
+    // Each WayIn value therefore covers a 90° sector.
+    if (Mathf.RoundToInt (Mathf.Repeat (degree + 90, 360) / 90) % 4 == (int) swipe) {
       return true;
     }
     return false;

@@ -236,10 +236,12 @@ public class InputTouchTests : IDisposable
     }
 
     // Presses at (960,800), releases `seconds` later moved by (dx,dy); counts the swipes fired.
-    static int Swipe(bool touch, float dx, float dy, float seconds)
+    static int Swipe(bool touch, float dx, float dy, float seconds, WayIn way = WayIn.Bottom)
     {
         int fired = 0;
-        new GameObject().AddComponent<SwipeEvent>().unityEvent.AddListener(() => fired++);
+        var swipe = new GameObject().AddComponent<SwipeEvent>();
+        swipe.swipe = way;
+        swipe.unityEvent.AddListener(() => fired++);
         Vector2 from = new Vector2(960, 800), to = from + new Vector2(dx, dy);
         if (touch) Input.SetTouches(new Touch { fingerId = 3, position = from, phase = TouchPhase.Began });
         else { Input.SetMousePosition(from); Input.SetMouseButton(0, true); }
@@ -263,9 +265,11 @@ public class InputTouchTests : IDisposable
     [InlineData(true, 0f, -150f, 0.2f, 0)]
     [InlineData(true, 0f, -90f, 0.01f, 0)]
     [InlineData(false, 400f, 0f, 1f, 0)]
-    public void SwipeNeedsItsDirectionAndLengthOrSpeed(bool touch, float dx, float dy, float seconds, int fired)
+    [InlineData(false, -100f, 400f, 1f, 1, WayIn.Top)]
+    [InlineData(false, 400f, 100f, 1f, 1, WayIn.Right)]
+    public void SwipeNeedsItsDirectionAndLengthOrSpeed(bool touch, float dx, float dy, float seconds, int fired, WayIn way = WayIn.Bottom)
     {
-        Assert.Equal(fired, Swipe(touch, dx, dy, seconds));
+        Assert.Equal(fired, Swipe(touch, dx, dy, seconds, way));
     }
 
     [Fact]
