@@ -47,11 +47,18 @@ namespace SylaLio
         }
 
         /// <summary>
-        /// Flips isOn, shows it and tells the dependants.
+        /// Flips isOn, shows it and tells the dependants. The flip is recorded as an event frame of
+        /// the actor's run, so its replay flips it again and a rewind undoes it.
         /// </summary>
         public virtual void Interact(PlayerActor actor)
         {
-            isOn = !isOn;
+            Toggle(!isOn);
+            ReplayManager.RegisterEventFrame(new EventFrame(Toggle, isOn), actor.GetComponent<PlayerReplay>());
+        }
+
+        void Toggle(bool on)
+        {
+            isOn = on;
             Invokes(true);
         }
 

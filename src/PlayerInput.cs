@@ -48,12 +48,12 @@ namespace SylaLio
                 // zero vector.
                 if (input.magnitude > 0.25f)
                 {
-                    controller.Move(input * sp.playerSpeed * Time.deltaTime + gravity * Physics.gravity);
+                    controller.Move((input * sp.playerSpeed + gravity * Physics.gravity) * Time.deltaTime);
                     transform.rotation = Quaternion.LookRotation(input);
                 }
                 else
                 {
-                    controller.Move(gravity * Physics.gravity);
+                    controller.Move(gravity * Physics.gravity * Time.deltaTime);
                 }
 
                 counter += Time.deltaTime;

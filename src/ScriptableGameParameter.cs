@@ -14,7 +14,7 @@ namespace SylaLio
         /// </summary>
         public float maxTime = 10;
         /// <summary>
-        /// Seconds a full rewind from maxTime takes.
+        /// Rewind pace: time runs back rollbackSpeed / maxTime seconds per second.
         /// </summary>
         public float rollbackSpeed = 5;
         /// <summary>
