@@ -51,12 +51,7 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             Application.RaiseBeforeRender();
             foreach (Camera camera in Object.FindObjectsOfType<Camera>())
-            {
-                if (!camera.enabled) continue;
-                SendToObject(camera.gameObject, "OnPreRender");
-                camera.RecordRender();
-                SendToObject(camera.gameObject, "OnPostRender");
-            }
+                if (camera.enabled) camera.Render();
             RunCoroutines(true);
             foreach (var pending in pendingDestroys.ToArray())
             {
@@ -157,12 +152,6 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(mb.GetType(), message, true);
             if (m != null) Call(mb, m, null);
-        }
-
-        static void SendToObject(GameObject go, string message)
-        {
-            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-                if (!mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
         }
 
         internal static Component AddComponent(GameObject go, Type type, HashSet<Type> adding)

@@ -112,8 +112,6 @@ namespace UnityEngine
             renderCount++;
             return true;
         }
-
-        internal void RecordRender() { renderCount++; }
     }
 
     public sealed class Shader : Object
