@@ -21,7 +21,8 @@ namespace SylaLio
         void Start()
         {
             camDir = this;
-            registeredPos = Vector3.right;
+            // Zero lies a unit length from any heading, so the first LateUpdate takes the camera's.
+            registeredPos = Vector3.zero;
             LateUpdate();
         }
 

@@ -65,9 +65,9 @@ namespace SylaLio
                 }
             }
 
-            // Only the first toggle of the group gets a listener, and it saves every toggle of the
-            // group that is on.
-            if (toggleGroup && toggleGroup.GetToggles().Count > 0) toggleGroup.GetToggles()[0].onValueChanged.AddListener(RegisterBool);
+            // Every toggle of the group gets a listener, and it saves every toggle of the group
+            // that is on.
+            if (toggleGroup) foreach (var t in toggleGroup.GetToggles()) t.onValueChanged.AddListener(RegisterBool);
             if (slider) slider.onValueChanged.AddListener(RegisterFloat);
             if (toggle) toggle.onValueChanged.AddListener(RegisterBool);
         }

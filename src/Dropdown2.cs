@@ -200,7 +200,7 @@ namespace SylaLio
                 {
                     if (!keepinit || !initialOptions.Contains(ordered[i]))
                     {
-                        hiddenOnes -= 1;
+                        hiddenOnes += 1;
                         continue;
                     }
                 }

@@ -139,11 +139,11 @@ namespace SylaLio
             hasFocus = this == master;
             if (hasFocus && disableWhenOut)
                 gameObject.SetActive(true);
-            // Also cancels pending After callbacks and any slide still running on this panel.
-            StopAllCoroutines();
+            // Also cancels pending After callbacks and any slide still running on this panel,
+            // except on the focused panel focused again: its entrance and callbacks go on.
+            if (!hasFocus || !hadFocus) StopAllCoroutines();
             if (hasFocus)
             {
-                transiting = false;
                 currentFM = this;
                 // As the last sibling the panel draws over the others.
                 transform.SetSiblingIndex(transform.parent.childCount);

@@ -264,7 +264,7 @@ namespace SylaLio
 				list3.Add(vector4);
 				// Samples strictly between 0 and 1, because the arc ends are added separately.
 				// Resolution 4 adds 0.25, 0.5 and 0.75, giving five points per corner.
-				for (float num3 = 1f / (float)resolution; num3 <= 1f - 1f / (float)resolution; num3 += 1f / (float)resolution)
+				for (float num3 = 1f / (float)resolution; num3 < 1f - 0.5f / (float)resolution; num3 += 1f / (float)resolution)
 				{
 					// Quadratic Bézier with the corner itself as the control point.
 					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list2[j], num3), Vector3.Lerp(list2[j], vector5, num3), num3);
@@ -323,7 +323,7 @@ namespace SylaLio
 				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
 				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
 				list3.Add(vector2);
-				for (float num2 = 1f / (float)resolution; num2 <= 1f - 1f / (float)resolution; num2 += 1f / (float)resolution)
+				for (float num2 = 1f / (float)resolution; num2 < 1f - 0.5f / (float)resolution; num2 += 1f / (float)resolution)
 				{
 					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
 					list3.Add(vector4);
@@ -381,7 +381,7 @@ namespace SylaLio
 				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
 				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
 				list3.Add(vector2);
-				for (float num2 = 1f / (float)resolution; num2 <= 1f - 1f / (float)resolution; num2 += 1f / (float)resolution)
+				for (float num2 = 1f / (float)resolution; num2 < 1f - 0.5f / (float)resolution; num2 += 1f / (float)resolution)
 				{
 					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
 					list3.Add(vector4);
@@ -433,7 +433,7 @@ namespace SylaLio
 				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num2 * length;
 				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num2 * length;
 				list2.Add(vector4);
-				for (float num3 = 1f / (float)resolution; num3 <= 1f - 1f / (float)resolution; num3 += 1f / (float)resolution)
+				for (float num3 = 1f / (float)resolution; num3 < 1f - 0.5f / (float)resolution; num3 += 1f / (float)resolution)
 				{
 					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num3), Vector3.Lerp(list[j], vector5, num3), num3);
 					list2.Add(vector6);
@@ -484,7 +484,7 @@ namespace SylaLio
 				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num3 * length;
 				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num4 * length;
 				list2.Add(vector4);
-				for (float num5 = 1f / (float)resolution; num5 <= 1f - 1f / (float)resolution; num5 += 1f / (float)resolution)
+				for (float num5 = 1f / (float)resolution; num5 < 1f - 0.5f / (float)resolution; num5 += 1f / (float)resolution)
 				{
 					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num5), Vector3.Lerp(list[j], vector5, num5), num5);
 					list2.Add(vector6);
@@ -539,7 +539,7 @@ namespace SylaLio
 				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num5 * length;
 				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num6 * length;
 				list2.Add(vector4);
-				for (float num7 = 1f / (float)resolution; num7 <= 1f - 1f / (float)resolution; num7 += 1f / (float)resolution)
+				for (float num7 = 1f / (float)resolution; num7 < 1f - 0.5f / (float)resolution; num7 += 1f / (float)resolution)
 				{
 					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num7), Vector3.Lerp(list[j], vector5, num7), num7);
 					list2.Add(vector6);

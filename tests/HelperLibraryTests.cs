@@ -112,19 +112,21 @@ namespace SylaLio.Tests
         }
 
         [Theory]
-        [InlineData(LineSmoothType.Smooth, 12, 30)]
-        [InlineData(LineSmoothType.SmoothDirectionnal, 12, 30)]
-        [InlineData(LineSmoothType.SmoothAnchored, 12, 30)]
-        [InlineData(LineSmoothType.SmoothNormalizedEqual, 7, 15)]
-        [InlineData(LineSmoothType.SmoothNormalized, 7, 15)]
-        [InlineData(LineSmoothType.SmoothRelativeLast, 7, 15)]
-        public void EveryTypeRoundsEachCornerKeepingOpenEnds(LineSmoothType type, int open, int looped)
+        [InlineData(LineSmoothType.Smooth, 12, 30, 10)]
+        [InlineData(LineSmoothType.SmoothDirectionnal, 12, 30, 10)]
+        [InlineData(LineSmoothType.SmoothAnchored, 12, 30, 10)]
+        [InlineData(LineSmoothType.SmoothNormalizedEqual, 7, 15, 6)]
+        [InlineData(LineSmoothType.SmoothNormalized, 7, 15, 6)]
+        [InlineData(LineSmoothType.SmoothRelativeLast, 7, 15, 6)]
+        public void EveryTypeRoundsEachCornerKeepingOpenEnds(LineSmoothType type, int open, int looped, int openAtThree)
         {
             List<Vector3> smooth = Corner().SmoothTyped(type, 4, 1, false, 0);
             Assert.Equal(open, smooth.Count);
             Near(Vector3.zero, smooth[0]);
             Near(new Vector3(3, 4, 0), smooth[open - 1]);
             Assert.Equal(looped, Corner().SmoothTyped(type, 4, 1, true, 0).Count);
+            // Float steps of 1/3 overshoot 2/3: each corner still gets its two inner samples.
+            Assert.Equal(openAtThree, Corner().SmoothTyped(type, 3, 1, false, 0).Count);
         }
 
         [Theory]

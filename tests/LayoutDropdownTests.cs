@@ -226,6 +226,10 @@ namespace SylaLio.Tests
             Assert.Equal("BB", x.value.name + Label(x));
             Assert.False(x.isActive);
             Assert.False(x.options["A"].GetComponent<Toggle>().isOn);
+            // Clicking the selected option only closes the list.
+            x.OnPointerDown(Ptr);
+            x.options["B"].GetComponent<Toggle>().OnPointerClick(Ptr);
+            Assert.False(x.isActive);
 
             x.SelectOption(1);
             Assert.Equal(new[] { "A0", "B1" }, events);
@@ -255,6 +259,8 @@ namespace SylaLio.Tests
 
             x.Reorder(new List<string> { "C", "B", "A" });
             Assert.Equal(new[] { "C", "B", "A" }, x.options.Keys.Take(3).OrderBy(k => x.options[k].transform.GetSiblingIndex()));
+            x.Reorder(new List<string> { "Ghost", "A", "B" });
+            Assert.Equal(new[] { "A", "B", "C" }, x.options.Keys.Take(3).OrderBy(k => x.options[k].transform.GetSiblingIndex()));
             GameObject oldA = x.options["A"];
             x.ResetOptions();
             EngineLoop.Step();

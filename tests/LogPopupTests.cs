@@ -89,7 +89,6 @@ namespace SylaLio.Tests
             Near(new Vector3(13, 2, 1), box.backTopLeft);
             box.Rotate(Quaternion.Euler(0, 90, 0));
             Near(new Vector3(11, 2, 3), box.frontTopLeft);
-            Debog.DrawBox(box.origin, new Vector3(1, 2, 3), Quaternion.identity);
         }
 
         static LogChat Chat()

@@ -192,7 +192,7 @@ namespace SylaLio.Tests
         public void ActivationHelpersSwitchChildrenAndBehaviours()
         {
             var parent = Go();
-            for (int c = 0; c < 3; c++) Go(0, 0, 0, parent.transform).SetActive(c == 0);
+            for (int c = 0; c < 3; c++) Go(0, 0, 0, parent.transform).SetActive(false);
             parent.AddComponent<ActivateRandomchild>();
             int active = 0;
             foreach (Transform child in parent.transform) if (child.gameObject.activeSelf) active++;
@@ -303,6 +303,10 @@ namespace SylaLio.Tests
             UnityEngine.Object.Destroy(dir.gameObject);
             EngineLoop.Step();
             Assert.Equal(Vector3.right, ApproximateCamDirection.right);
+            cam.transform.eulerAngles = new Vector3(45, 87, 0);
+            Add<ApproximateCamDirection>();
+            EngineLoop.Step();
+            Near(Fwd(0, 87), ApproximateCamDirection.forward);
         }
 
         [Fact]

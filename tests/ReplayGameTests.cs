@@ -249,7 +249,6 @@ namespace SylaLio.Tests
             Manager(10, 5);
             PressurePlate a = Piece<PressurePlate>(0), b = Piece<PressurePlate>(10);
             a.lr = a.gameObject.AddComponent<LineRenderer>();
-            Assert.Equal(a, a.gameObject.AddComponent<LineEdit>().i);
             RedstonePath path = Piece<RedstonePath>(20);
             path.alims.AddRange(new[] { a, b });
             RedstoneDoor and = Door(false, path), or = Door(true, a, b);

@@ -108,11 +108,12 @@ public class ScreenNavigationTests : IDisposable
     }
 
     [Fact]
-    public void SkipStartPositionStartsShownAndRefocusDoesNotReplay()
+    public void SkipStartPositionStartsShownAndRefocusNeitherReplaysNorCutsTheEntrance()
     {
         FrameMaster a = Panel("A", WayIn.Top, true, true), b = Panel("B");
-        int focused = 0;
+        int focused = 0, bFocused = 0;
         a.onFocus += () => focused++;
+        b.onFocus += () => bFocused++;
         EngineLoop.Run(2 / 60f);
         Near(Vector2.zero, Pos(a));
         Assert.True(a.hasFocus && a.gameObject.activeSelf && !b.gameObject.activeSelf);
@@ -123,6 +124,12 @@ public class ScreenNavigationTests : IDisposable
         Near(Vector2.zero, Pos(a));
         EngineLoop.Run(1f);
         Assert.Equal(1, focused);
+        b.FocusOnSelf();
+        EngineLoop.Run(4 / 60f);
+        b.FocusOnSelf();
+        EngineLoop.Run(1f);
+        Near(Vector2.zero, Pos(b));
+        Assert.Equal(1, bFocused);
     }
 
     [Fact]

@@ -338,6 +338,8 @@ namespace SylaLio.Tests
 
             Click(toggles[0]);
             Assert.Equal("A\a", PlayerPrefs.GetString("Choice"));
+            Click(toggles[1]);
+            Assert.Equal("B\a", PlayerPrefs.GetString("Choice"));
         }
     }
 }

@@ -80,8 +80,11 @@ public class TweenFadeTests : IDisposable
         box.LMoveTo(new Vector3(0, 10, 0), 0.5f, 0.2f);
         EngineLoop.Run(0.15f);
         Near(Vector3.zero, box.position);
+        // A quarter of the time in, InOut Quart eases to 1/32 of the way.
+        EngineLoop.Run(0.175f);
+        Assert.InRange(box.position.y, 0f, 1f);
         // 0.7 s and a frame: float rounding ends the delay a frame late.
-        EngineLoop.Run(0.57f);
+        EngineLoop.Run(0.395f);
         Near(new Vector3(0, 10, 0), box.position);
     }
 

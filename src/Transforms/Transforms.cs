@@ -91,11 +91,11 @@ namespace SylaLio.Transforms
                         performed.Add(curMod);
                     }
 
-                    // Only the first entry moves the transform. Vector3.Lerp clamps t, so a frame
-                    // that overshoots 1 lands exactly on end.
+                    // Only the first entry moves the transform, eased unless ease is off. Lerp and
+                    // Ease clamp t, so a frame that overshoots 1 lands exactly on end.
                     if (i == 0 && curMod.t >= 0)
                     {
-                        pair.Key.SetPosition(Vector3.Lerp(curMod.start, curMod.end, curMod.t), curMod.axises, curMod.local);
+                        pair.Key.SetPosition(Vector3.Lerp(curMod.start, curMod.end, curMod.ease ? Easer.Ease(curMod.t, EaseType.InOut, EaseFunc.Quart) : curMod.t), curMod.axises, curMod.local);
                     }
                     else if (curMod.t >= 0)
                     {
@@ -106,16 +106,16 @@ namespace SylaLio.Transforms
                         {
                             if (pair.Value[i].local)
                             {
-                               curMod.start = pair.Key.ToLocalPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].t));
+                               curMod.start = pair.Key.ToLocalPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t));
                             }
                             else
                             {
-                               curMod.start = pair.Key.ToWorldPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].t));
+                               curMod.start = pair.Key.ToWorldPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t));
                             }
                         }
                         else
                         {
-                            curMod.start = Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].t);
+                            curMod.start = Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t);
                         }
 
                         // Once a later entry has started, every entry before it is dropped. On the

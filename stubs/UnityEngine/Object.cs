@@ -54,7 +54,6 @@ namespace UnityEngine
             if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target) { }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime { get { return deltaTimeValue; } }
         public static float unscaledTime { get { return (float)unscaledTimeValue; } }
         public static float unscaledDeltaTime { get { return unscaledDeltaTimeValue; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 

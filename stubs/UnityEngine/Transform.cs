@@ -117,7 +117,6 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
@@ -158,8 +157,6 @@ namespace UnityEngine
                 return parentValue == null ? local : parentValue.localToWorldMatrix * local;
             }
         }
-
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {

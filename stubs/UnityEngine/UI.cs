@@ -123,7 +123,8 @@ namespace UnityEngine.UI
     }
 
     // Setting isOn fires onValueChanged only on a change. In an active group, turning on turns the
-    // group's other toggles off, and a group without switch-off keeps its last toggle on.
+    // group's other toggles off, and a group without switch-off keeps its last toggle on (still
+    // sending onValueChanged(true)).
     [RequireComponent(typeof(RectTransform))]
     public class Toggle : Selectable, IPointerClickHandler
     {
@@ -151,8 +152,8 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             bool grouped = m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
-            if (!value && grouped && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) return;
-            m_IsOn = value;
+            // A group without switch-off keeps its last toggle on, and the change is still sent.
+            m_IsOn = value || (grouped && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this));
             if (value && grouped) m_Group.NotifyToggleOn(this, sendCallback);
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
