@@ -40,6 +40,11 @@ namespace SylaLio.Transforms
 
             this.axises = axises;
         }
+
+        /// <summary>
+        /// The point at t, eased as FadeManager eases (InOut Quart) unless ease is off.
+        /// </summary>
+        public Vector3 point { get { return Vector3.Lerp(start, end, ease ? Easer.Ease(t, EaseType.InOut, EaseFunc.Quart) : t); } }
     }
 
 
@@ -95,7 +100,7 @@ namespace SylaLio.Transforms
                     // Ease clamp t, so a frame that overshoots 1 lands exactly on end.
                     if (i == 0 && curMod.t >= 0)
                     {
-                        pair.Key.SetPosition(Vector3.Lerp(curMod.start, curMod.end, curMod.ease ? Easer.Ease(curMod.t, EaseType.InOut, EaseFunc.Quart) : curMod.t), curMod.axises, curMod.local);
+                        pair.Key.SetPosition(curMod.point, curMod.axises, curMod.local);
                     }
                     else if (curMod.t >= 0)
                     {
@@ -106,16 +111,16 @@ namespace SylaLio.Transforms
                         {
                             if (pair.Value[i].local)
                             {
-                               curMod.start = pair.Key.ToLocalPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t));
+                               curMod.start = pair.Key.ToLocalPoint(pair.Value[i - 1].point);
                             }
                             else
                             {
-                               curMod.start = pair.Key.ToWorldPoint(Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t));
+                               curMod.start = pair.Key.ToWorldPoint(pair.Value[i - 1].point);
                             }
                         }
                         else
                         {
-                            curMod.start = Vector3.Lerp(pair.Value[i - 1].start, pair.Value[i - 1].end, pair.Value[i - 1].ease ? Easer.Ease(pair.Value[i - 1].t, EaseType.InOut, EaseFunc.Quart) : pair.Value[i - 1].t);
+                            curMod.start = pair.Value[i - 1].point;
                         }
 
                         // Once a later entry has started, every entry before it is dropped. On the
