@@ -17,7 +17,7 @@ namespace SylaLio
 		{
 			// Example: min 2, max 5 gives three slots, so three used values in 2..4 trigger the
 			// bail-out.
-			if (used.Count >= max || used.FindAll((int d) => d >= min && d < max).Count >= max - min)
+			if (used.FindAll((int d) => d >= min && d < max).Count >= max - min)
 			{
 				Debug.LogError("FindRandomInt : all allowed slots are used, return 0");
 				return 0;

@@ -27,12 +27,11 @@ namespace SylaLio
         {
             if (s.Length <= 0)
                 return 0;
+            // The 32000 offset is taken back at every length, scaled by signed.To01().
             if (s.Length <= 1)
-                return s[0].ToInt();
+                return s[0].ToInt() - decoil * signed.To01();
             else if (s.Length <= 2)
-                return s[0].ToInt() * optiRangeGap + s[1].ToInt();
-            // For three-character strings, the 32000 offset is taken back here, scaled by
-            // signed.To01().
+                return s[0].ToInt() * optiRangeGap + s[1].ToInt() - decoil * signed.To01();
             return (s[0].ToInt() * optiRangeGap + s[1].ToInt()) * optiRangeGap + s[2].ToInt() - decoil * signed.To01();
         }
         public static char ToOptiChar(this int i)

@@ -68,6 +68,7 @@ namespace SylaLio.Tests
             Near(new Vector2(1.23f, -0.56f), new Vector2(1.234f, -0.567f).ToVInt(100).ToV2(100));
             Assert.True(new Vector3(0.2f, 0, 0).IsInLine(Vector3.zero, Vector3.right, 4));
             Assert.False(new Vector3(0.5f, 0.2f, 0).IsInLine(Vector3.zero, Vector3.right, 4));
+            Assert.True(new Vector3(5, 0, 0.5f).IsInLine(Vector3.zero, new Vector3(10, 0, 0), 4));
             Assert.True(new Vector2(5, 0.5f).IsInLine(Vector2.zero, new Vector2(10, 0), 4));
             Assert.False(new Vector2(21, 0).IsInLine(Vector2.zero, new Vector2(10, 0), 4));
         }
@@ -81,6 +82,7 @@ namespace SylaLio.Tests
             Near(new Vector2(0, -2), new Vector2(2, 0).Rotate(90));
             Near(new Vector3(-10, 160, 20), utils.EulersGap(new Vector3(0, 200, 350), new Vector3(350, 0, 10)));
             Near(new Vector3(-10, 160, 20), new Vector3(0, 200, 350).EulerGap(new Vector3(350, 0, 10)));
+            Near(new Vector2(-10, 160), new Vector2(0, 200).EulerGap(new Vector2(350, 0)));
         }
 
         [Fact]
@@ -189,6 +191,7 @@ namespace SylaLio.Tests
             Assert.Equal(0, ListsExtensions.FindRandomInt(used, 2, 5));
             Assert.Equal(new[] { 2, 3, 4 }, used);
             Assert.Single(logs, l => l.StartsWith("Error"));
+            Assert.InRange(ListsExtensions.FindRandomInt(new List<int> { 10, 11, 12, 13, 14 }, 2, 5), 2, 4);
             Assert.Equal(3, new List<int> { 1, 2, 2, 3, 1 }.RemoveDup().Count);
         }
 
@@ -219,6 +222,7 @@ namespace SylaLio.Tests
             Assert.Equal(3, 0.ToCString().Length);
             Assert.Equal(0, 0.ToCString().ToInt());
             Assert.Equal(-1234, (-1234).ToCString().ToInt());
+            Assert.Equal(new[] { -30000, -31990 }, new[] { (-30000).ToCString().ToInt(), (-31990).ToCString().ToInt() });
             Assert.Equal(1.23f, 1.234f.ToCString().ToFloat(), 4);
             string joined = new Vector3String(new Vector3Int(7, -8, 90000));
             Assert.Equal(new Vector3Int(7, -8, 90000), (Vector3Int)(Vector3String)joined);
