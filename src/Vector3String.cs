@@ -88,6 +88,11 @@ namespace SylaLio
             return new Vector3String(encodedVString);
         }
 
+        public override string ToString()
+        {
+            return optimization.ToString(this);
+        }
+
         private const char separator = '|';
         public string x;
         public string y;

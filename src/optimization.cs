@@ -89,7 +89,7 @@ namespace SylaLio
 
         /// <summary>
         /// Joins with the same '|' as Vector3String's separator; the two must match for the string
-        /// to parse back.
+        /// to parse back. Vector3String.ToString calls it, since an instance ToString wins over an extension.
         /// </summary>
         public static string ToString(this Vector3String v)
         {

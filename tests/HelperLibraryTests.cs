@@ -226,6 +226,7 @@ namespace SylaLio.Tests
             Assert.Equal(1.23f, 1.234f.ToCString().ToFloat(), 4);
             string joined = new Vector3String(new Vector3Int(7, -8, 90000));
             Assert.Equal(new Vector3Int(7, -8, 90000), (Vector3Int)(Vector3String)joined);
+            Assert.Equal(joined, new Vector3String(new Vector3Int(7, -8, 90000)).ToString());
             Assert.Equal(new Vector3Int(0, 0, 0), (Vector3Int)(Vector3String)"7|8");
             var encoder = new GameObject("Encoder").AddComponent<EncodeDebogger>();
             encoder.message = "Hello, World!";
