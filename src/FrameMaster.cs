@@ -48,12 +48,13 @@ namespace SylaLio
         public bool hasFocus;
         public bool skipStartPosition;
         bool hadFocus;
+        bool sliding;
 
         public void SetDisableWhenOut(bool value)
         {
             disableWhenOut = value;
-            // Deactivates at once when unfocused, whatever value is passed.
-            if (!hasFocus) gameObject.SetActive(false);
+            // Deactivates at once when unfocused and value is true.
+            if (!hasFocus && value) gameObject.SetActive(false);
         }
 
         Vector2 parentSize { get { return new Vector2(parent.rect.width, parent.rect.height); } }
@@ -113,8 +114,8 @@ namespace SylaLio
         }
 
         /// <summary>
-        /// Shared by all panels: set when a Transition starts and cleared when one ends; the
-        /// FrameMasterManager reads it.
+        /// Shared by all panels: set when a Transition starts and cleared when the last running one
+        /// ends; the FrameMasterManager reads it.
         /// </summary>
         public static bool transiting;
 
@@ -139,9 +140,9 @@ namespace SylaLio
             hasFocus = this == master;
             if (hasFocus && disableWhenOut)
                 gameObject.SetActive(true);
-            // Also cancels pending After callbacks and any slide still running on this panel,
-            // except on the focused panel focused again: its entrance and callbacks go on.
-            if (!hasFocus || !hadFocus) StopAllCoroutines();
+            // Also cancels pending After callbacks and any slide still running on this panel when
+            // it gains or loses focus; otherwise its entrance or exit and callbacks go on.
+            if (hasFocus != hadFocus) StopAllCoroutines();
             if (hasFocus)
             {
                 currentFM = this;
@@ -162,7 +163,7 @@ namespace SylaLio
             // the old one hides at Left's offset, so both slide together.
             if (exiting && way != null)
                 way = way.Value.oposite();
-            transiting = true;
+            transiting = sliding = true;
             isOneFrameInSight = true;
             float d = 0;
             // Awaited so Before callbacks finish before the slide starts.
@@ -178,9 +179,10 @@ namespace SylaLio
                 yield return null;
             }
 
-            transiting = false;
-            // Becomes false only after an exit completes.
-            isOneFrameInSight = !exiting;
+            sliding = false;
+            transiting = FrameMasterManager.fms.Exists(f => f.sliding);
+            // Becomes false only after an exit completes and no panel has focus.
+            isOneFrameInSight = !exiting || currentFM != null;
             Debug.Log("should disable : " + gameObject.name);
             if (exiting && disableWhenOut)
                 gameObject.SetActive(false);

@@ -130,6 +130,8 @@ public class ScreenNavigationTests : IDisposable
         EngineLoop.Run(1f);
         Near(Vector2.zero, Pos(b));
         Assert.Equal(1, bFocused);
+        Near(new Vector2(0, -1112), Pos(a)); // the refocus does not cut the other panel's exit
+        Assert.False(a.gameObject.activeSelf);
     }
 
     [Fact]
@@ -146,6 +148,13 @@ public class ScreenNavigationTests : IDisposable
             Input.SetButton("B", false); EngineLoop.Run(1f);
         }
         Assert.Same(b, FrameMaster.currentFM);
+        a.incomming = Temporisation.Before; // B's exit ends 0.3 s before A's entrance
+        a.onFocus += () => { };
+        a.FocusOnSelf();
+        EngineLoop.Run(0.6f);
+        Input.SetButton("B", true); EngineLoop.Step();
+        Input.SetButton("B", false); EngineLoop.Run(1f);
+        Assert.Same(a, FrameMaster.currentFM);
     }
 
     [Theory]
