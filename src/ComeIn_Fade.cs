@@ -67,6 +67,7 @@ namespace SylaLio
 
         public override void Show()
         {
+            StopAllCoroutines();
             StartCoroutine(Blink());
         }
 

@@ -51,7 +51,7 @@ public class GameObjectOnCome : ComeIn
   }
   public void SetActiveReverse(bool active)
   {
-    ToggleGameObject(gameObject);
+    gameObject.SetActive(!active);
   }
 }
 }

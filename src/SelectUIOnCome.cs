@@ -13,6 +13,7 @@ public class SelectUIOnCome : ComeIn {
   public override void OnEnable()
   {
     base.OnEnable();
+    if (useOnEnable)
       EventSystem.current.SetSelectedGameObject(toSelect);
   }
 }

@@ -280,6 +280,8 @@ public class ScreenNavigationTests : IDisposable
         Visit(b); seen.Add(state());
         Assert.Equal(new[] { "xYg", "XyG", "xYg", "XyG", "xYg" }, seen);
         Assert.Equal(new[] { 2, 3 }, new[] { come, exit });
+        objects.SetActiveReverse(false);
+        Assert.True(objects.gameObject.activeSelf);
     }
 
     [Fact]
