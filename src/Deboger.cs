@@ -26,7 +26,8 @@ namespace SylaLio
         {
             text = GetComponent<Text>();
 
-            Debog.onDebug += Log;
+            // With logErything, Debog's Log messages already come through the console.
+            if (!logErything) Debog.onDebug += Log;
             Debog.onDebugError += LogError;
 
             if (logErything)
@@ -81,10 +82,27 @@ namespace SylaLio
             // errorOnly filters this path only. LogError always records.
             if(!errorOnly)
             {
+                // Locked, as HandleLog can call this off the main thread while LateUpdate copies.
+                lock (messages)
+                {
+                    messages.Add(message);
+
+                    // Once past the cap, the oldest entry is dropped: with 20, the 20 most recent
+                    // remain.
+                    if (messages.Count > messageCount)
+                    {
+                        messages.RemoveAt(0);
+                    }
+                }
+            }
+        }
+
+        public void LogError(string message) 
+        {
+            lock (messages)
+            {
                 messages.Add(message);
 
-                // Once past the cap, the oldest entry is dropped: with 20, the 20 most recent
-                // remain.
                 if (messages.Count > messageCount)
                 {
                     messages.RemoveAt(0);
@@ -92,22 +110,14 @@ namespace SylaLio
             }
         }
 
-        public void LogError(string message) 
-        {
-            messages.Add(message);
-
-            if (messages.Count > messageCount)
-            {
-                messages.RemoveAt(0);
-            }
-        }
-
         void LateUpdate()
         {
             string s = string.Empty;
-            // A copy is iterated so the list can change during the loop. Prepending puts the
-            // newest line first.
-            foreach (string item in new List<string>(messages))
+            // A copy is iterated so the list can change during the loop, taken under the lock the
+            // log handlers hold. Prepending puts the newest line first.
+            List<string> copy;
+            lock (messages) copy = new List<string>(messages);
+            foreach (string item in copy)
             {
                 s = item + "\n" + s;
             }

@@ -23,9 +23,10 @@ namespace SylaLio
 
 		private void AddLog(string msg)
 		{
-			// The newest message goes first; the whole list is rewritten into Text and TextMesh on
-			// each message.
+			// The newest message goes first and only the msgsCount newest are kept; the whole list is
+			// rewritten into Text and TextMesh on each message.
 			msgs.Insert(0,msg);
+			if (msgs.Count > msgsCount) msgs.RemoveRange(msgsCount, msgs.Count - msgsCount);
 			ShowMessages();
 		}
 

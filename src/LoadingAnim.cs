@@ -84,9 +84,8 @@ namespace SylaLio
 
             if (animate && ts < spacing && spacing > 0)
             {
-                // ts rises by deltaTime / spacing and must reach spacing. With spacing 0.1, the
-                // pause lasts about 0.01 s.
-                ts = Mathf.Clamp01(ts + Time.deltaTime / spacing);
+                // ts counts the pause in seconds until it reaches spacing.
+                ts += Time.deltaTime;
                 return;
             }
 

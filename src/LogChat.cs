@@ -34,17 +34,18 @@ namespace SylaLio
         /// </summary>
         static OnStringDelegate pushMessage;
         int count;
+        Coroutine loop;
         void OnEnable()
         {
             pushMessage += logMSG;
             t1.FadeTo(0, 0, 0, true, false);
             t2.FadeTo(0, 0, 0, true, false);
-            StartCoroutine(MessageLoop());
+            loop = StartCoroutine(MessageLoop());
         }
         void OnDisable()
         {
             pushMessage -= logMSG;
-            StopCoroutine(MessageLoop());
+            StopCoroutine(loop);
         }
 
         public static void Push(string msg)

@@ -75,7 +75,7 @@ public class QuestionPOPUP : Singleton<QuestionPOPUP>
         GameObject go = maskedTacticleButton.gameObject.Duplicate();
         activeButtons.Add(go);
         go.gameObject.SetActive(true);
-        go.GetComponent<Button>().onClick.AddListener(s.Value);
+        if (s.Value != null) go.GetComponent<Button>().onClick.AddListener(s.Value);
         // Added after the caller's action, so that action runs before Hide.
         if (autoHide) go.GetComponent<Button>().onClick.AddListener(Hide);
       }

@@ -70,8 +70,9 @@ public class WaitingPOPUP : Singleton<WaitingPOPUP>
     // refusal.
     yield return new WaitUntil(()=> { return choiceMade(ref choice) || !isOn;  });
     Debug.Log("Anwser : "+choice+", or : "+isOn);
-    if (onChoose != null) onChoose(choice);
+    // Hidden first, so a follow-up question asked from the callback stays up.
     Hide();
+    if (onChoose != null) onChoose(choice);
   }
   public static void Show(string message, System.Action onCancel)
   {
@@ -93,8 +94,9 @@ public class WaitingPOPUP : Singleton<WaitingPOPUP>
   {
     yield return new WaitUntil(() => { return cancel.state == ButtonState.released || !isOn; });
     // onCancel runs only for the cancel button, not when the popup was hidden from elsewhere.
-    if (isOn && onCancel != null) onCancel();
+    bool cancelled = isOn;
     Hide();
+    if (cancelled && onCancel != null) onCancel();
   }
   /// <summary>
   /// Clearing isOn ends whichever wait is pending on its next check.

@@ -44,6 +44,7 @@ namespace SylaLio.Tests
             deboger.messageCount = 2;
             logGo.SetActive(true);
             var debogger = new GameObject("Chat", typeof(RectTransform), typeof(Text), typeof(TextMesh)).AddComponent<Debogger>();
+            debogger.msgsCount = 1;
             EngineLoop.Step();
             var console = new List<string>();
             Application.logMessageReceivedThreaded += (message, trace, type) => console.Add(message);
@@ -53,8 +54,8 @@ namespace SylaLio.Tests
 
             Assert.Equal(new[] { "a", "b", "c" }, console);
             Assert.Equal("c\nb\n", logGo.GetComponent<Text>().text);
-            // Only Log messages reach onDebug, so the Debogger lists a and b.
-            Assert.Equal("b\na\n|b\na\n", debogger.GetComponent<Text>().text + "|" + debogger.GetComponent<TextMesh>().text);
+            // Only Log messages reach onDebug, and the Debogger keeps the newest msgsCount: b.
+            Assert.Equal("b\n|b\n", debogger.GetComponent<Text>().text + "|" + debogger.GetComponent<TextMesh>().text);
         }
 
         [Fact]
@@ -72,12 +73,13 @@ namespace SylaLio.Tests
             Assert.Equal("check\nbad\n", errors.GetComponent<Text>().text);
             Assert.StartsWith("plain\n", traced.messages[0]);
             Assert.Contains(nameof(LogPopupTests), traced.messages[0]);
-            // Debog.Log reaches it through the console (with its trace) and through onDebug.
-            Assert.Equal("note", traced.messages[3]);
+            // Debog.Log reaches it once, through the console (with its trace).
+            Assert.Single(traced.messages, m => m.StartsWith("note"));
 
+            int heard = traced.messages.Count;
             traced.enabled = false;
             Debug.Log("unheard");
-            Assert.Equal(6, traced.messages.Count);
+            Assert.Equal(heard, traced.messages.Count);
         }
 
         [Fact]
@@ -149,6 +151,24 @@ namespace SylaLio.Tests
             Press(KeyCode.Space, .5f);
             Shown(chat.t2, "MSG Sent1", 0, 1, 1);
             Shown(chat.t1, "MSG Sent0", 0, 1, 0);
+        }
+
+        [Fact]
+        public void LogChatDisabledStopsItsLoopAndEnabledRunsOne()
+        {
+            LogChat chat = Chat();
+            EngineLoop.Step();
+            LogChat.Push("a"); LogChat.Push("b");
+            EngineLoop.Run(1f);
+            chat.enabled = false;
+            // Its loop stops: b stays queued while the chat is off.
+            EngineLoop.Run(2f);
+            Assert.Equal("", chat.t2.text);
+            chat.enabled = true;
+            // The new loop takes b once a's slot is free, at 3.6 s.
+            EngineLoop.Run(1f);
+            Shown(chat.t1, "b", 0, 1, 1);
+            Assert.Equal("", chat.t2.text);
         }
 
         static Text Template(string name, Transform parent, out ITactileButton button)
@@ -311,6 +331,20 @@ namespace SylaLio.Tests
             EngineLoop.Run(.5f);
             Assert.Equal(new[] { "new False", "hidden False", "cancel" }, answers);
             Near(new Vector3(960, -540, 0), popup.transform.position);
+        }
+
+        [Fact]
+        public void WaitingPopupFollowUpFromACallbackStaysUp()
+        {
+            WaitingPOPUP popup = Waiting();
+            var answers = new List<string>();
+            WaitingPOPUP.Show("Working", () => WaitingPOPUP.Ask("Stop?", "Yes", "No", b => WaitingPOPUP.Ask("Sure?", "Yes", "No", c => answers.Add("sure " + c))));
+            Release(popup.cancel);
+            Release(popup.validate);
+            Assert.Equal("Sure?", popup.label.text);
+            Near(new Vector3(960, 540, 0), popup.transform.position);
+            Release(popup.validate);
+            Assert.Equal(new[] { "sure True" }, answers);
         }
     }
 }

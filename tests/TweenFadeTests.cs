@@ -303,11 +303,12 @@ public class TweenFadeTests : IDisposable
         var anim = Ui<LoadingAnim>(Canvas());
         anim.reverse = true;
         Image img = anim.GetComponent<Image>();
-        EngineLoop.Run(0.4f);
+        // Each phase waits spacing (.1 s) before it fills for time (.75 s).
+        EngineLoop.Run(0.5f);
         Assert.True(img.fillClockwise);
         Assert.Equal(2, img.fillOrigin);
         Assert.InRange(img.fillAmount, .3f, .7f);
-        EngineLoop.Run(0.75f);
+        EngineLoop.Run(0.85f);
         Assert.False(img.fillClockwise);
         Assert.Equal(0, img.fillOrigin);
         Assert.InRange(img.fillAmount, .3f, .7f);
