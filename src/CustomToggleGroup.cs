@@ -112,9 +112,10 @@ namespace SylaLio
             {
                 AllToggles.Remove(toggle);
             }
+            ActiveToggles.Remove(toggle);
 
-            // Losing a member can leave the group below its minimum, so the limits are checked
-            // again.
+            // Losing a member, on or off, can leave the group below its minimum, so the limits are
+            // checked again.
             CheckMinMaxToggles();
         }
     }

@@ -201,8 +201,8 @@ namespace SylaLio
                     if (!keepinit || !initialOptions.Contains(ordered[i]))
                     {
                         hiddenOnes += 1;
-                        continue;
                     }
+                    continue;
                 }
                 options[ordered[i]].transform.SetSiblingIndex(i - hiddenOnes);
             }

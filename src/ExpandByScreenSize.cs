@@ -40,10 +40,9 @@ namespace SylaLio
         void Align(Vector2Int screenSize)
         {
             if (rect == null) rect = (RectTransform)transform;
-            if (targetSize > 0)
+            if (targetSize > 0 && maxSize > 0)
                 rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, targetSize.Min(mSize));
-
-            if (maxSize > 0)
+            else if (maxSize > 0)
             {
                 rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mSize);
             }
@@ -57,6 +56,7 @@ namespace SylaLio
         /// </summary>
         public Canvas GetRootCanvase(Transform t)
         {
+            if (t == null) return null;
             var c = t.GetComponent<Canvas>();
             if (c == null)
             {

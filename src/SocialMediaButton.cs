@@ -20,12 +20,13 @@ public class SocialMediaButton : MonoBehaviour
         }
         set 
         {
-            // With disableGo, an empty link hides the whole object. Otherwise only the button is
-            // made non-interactable.
+            // With disableGo, an empty link hides the whole object and a filled one also makes the
+            // button interactable. Otherwise only the button is made non-interactable.
             _link = value;
             if(disableGo)
             {
                 gameObject.SetActive(utils.IsFilled(_link));
+                GetComponent<Button>().interactable = utils.IsFilled(_link);
             }
             else 
             {

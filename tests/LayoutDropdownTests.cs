@@ -105,12 +105,14 @@ namespace SylaLio.Tests
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(CanvasScaler));
             canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 2000);
             RectTransform scaled = UI("Scaled", canvas.transform, 100, 100), plain = UI("Plain", Canvas(), 100, 100);
-            RectTransform fixedSize = UI("Fixed", canvas.transform, 100, 100);
+            RectTransform fixedSize = UI("Fixed", canvas.transform, 100, 100), capped = UI("Capped", canvas.transform, 100, 100);
             Add<ExpandByScreenSize>(scaled, e => e.maxSize = 800);
             Add<ExpandByScreenSize>(plain, e => e.maxSize = 800);
             Add<ExpandByScreenSize>(fixedSize, e => e.targetSize = 500);
+            Add<ExpandByScreenSize>(capped, e => { e.maxSize = 800; e.targetSize = 900; });
             // At the centre (y 1200 of 2400): 800 + 400 * 0.5, and with no scaler 800 + 480 * 0.5.
-            Assert.Equal(new[] { 1000f, 1040f, 500f }, new[] { scaled.rect.height, plain.rect.height, fixedSize.rect.height });
+            // A target of 900 stays under that 1000.
+            Assert.Equal(new[] { 1000f, 1040f, 500f, 900f }, new[] { scaled.rect.height, plain.rect.height, fixedSize.rect.height, capped.rect.height });
 
             EngineLoop.Step();
             Screen.SetResolution(1080, 2880, false, 60);
@@ -266,6 +268,10 @@ namespace SylaLio.Tests
             EngineLoop.Step();
             Assert.False(oldA);
             Assert.Equal(new[] { "A", "B", "C" }, x.options.Keys);
+            x.ClearOptions();
+            x.AddOptions(new List<string> { "D", "E" });
+            x.Reorder(new List<string> { "E", "A", "D" }); // A, an initial name, is no option now
+            Assert.True(x.options["E"].transform.GetSiblingIndex() < x.options["D"].transform.GetSiblingIndex());
         }
 
         // The host's press: the event system's handlers run in the frame the button goes down.

@@ -216,6 +216,12 @@ namespace SylaLio.Tests
             group.SetAllTogglesOff();
             Assert.DoesNotContain(all, t => t.isOn);
             Assert.Empty(group.ActiveToggles);
+
+            all[1].isOn = true;
+            group.minToggles = 1;
+            UnityEngine.Object.Destroy(all[1].gameObject); // B leaves: A comes on for the minimum
+            EngineLoop.Step();
+            Assert.Equal(all.GetRange(0, 1), group.ActiveToggles);
         }
 
         [Fact]
@@ -274,6 +280,9 @@ namespace SylaLio.Tests
             Assert.False(empty.interactable);
             empty.GetComponent<SocialMediaButton>().Link = "https://sylalio.test/news";
             Assert.True(empty.interactable);
+            Button later = Social("", true);
+            later.GetComponent<SocialMediaButton>().Link = "https://sylalio.test/shop";
+            Assert.True(later.interactable && later.gameObject.activeSelf);
 
             Click(site);
             Assert.Equal("https://sylalio.test/home", Application.lastOpenedURL);

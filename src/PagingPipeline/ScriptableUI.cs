@@ -57,12 +57,9 @@ namespace SylaLio.PagingPipeline
 
         void OnDestroy()
         {
-            // This must mirror the check in Start so the handler is removed exactly when it was
-            // added.
-            if ( updateChanges )
-            {
-                ScriptableUIListedManager.onThemeSelect -= Apply;
-            }
+            // Removed whatever updateChanges says now, since it may have changed since Start.
+            // Removing a handler that was never added does nothing.
+            ScriptableUIListedManager.onThemeSelect -= Apply;
         }
 
         void LateUpdate()
