@@ -32,10 +32,11 @@ public class ITactileButton : ITactileClass {
   {
     InputManager.RegisterTactileButton(this);
   }
-  void OnDisable()
+  protected override void OnDisable()
   {
     // Reset before leaving, so a disabled button never stays reported as pressed or released.
     buttonState=ButtonState.up;
+    base.OnDisable();
     InputManager.RemoveTactileButton(this);
   }
 }

@@ -20,7 +20,7 @@ public class ITactileClass : IInterface, IPointerDownHandler, IPointerUpHandler,
   protected ButtonState buttonState = ButtonState.up;
   /// <summary>
   /// This value means no pointer is held. OnPointerDown takes a new pointer only while it is
-  /// stored, and OnPointerUp restores it. Until then, other pointers are ignored.
+  /// stored, and OnPointerUp or OnDisable restores it. Until then, other pointers are ignored.
   /// </summary>
   private int pointerId = 39657;
 
@@ -41,6 +41,11 @@ public class ITactileClass : IInterface, IPointerDownHandler, IPointerUpHandler,
 
   private void Update () {
 
+  }
+
+  protected virtual void OnDisable () {
+    // A disabled control gets no pointer-up, so the held pointer is forgotten.
+    pointerId = 39657;
   }
 
   public virtual void Hide (float time = 0.3f) {
@@ -86,12 +91,12 @@ public class ITactileClass : IInterface, IPointerDownHandler, IPointerUpHandler,
     }
     skipPointerEvent = false;
     pointerId = 39657;
-    // Half the rect size, measured around the world position shifted by the rect centre. A release
-    // inside goes released then up. A release outside jumps straight to up, so no released state
-    // is ever seen.
-    Vector2 rect = new Vector2(((RectTransform)transform).rect.width, ((RectTransform)transform).rect.height )/ 2;
+    // Half the rect size, measured around the world position shifted by the rect centre, both
+    // scaled by lossyScale into screen units. A release inside goes released then up. A release
+    // outside jumps straight to up, so no released state is ever seen.
+    Vector2 rect = (new Vector2(((RectTransform)transform).rect.width, ((RectTransform)transform).rect.height )/ 2).mult(transform.lossyScale);
     Vector2 pos = transform.position;
-    pos += ((RectTransform)transform).rect.center;
+    pos += ((RectTransform)transform).rect.center.mult(transform.lossyScale);
     if(!pointerEventData.position.IsBetween(pos + rect, pos - rect))
     {
       buttonState = ButtonState.up;
@@ -126,12 +131,15 @@ public class ITactileClass : IInterface, IPointerDownHandler, IPointerUpHandler,
 
   /// <summary>
   /// Each state is set at end of frame. Code polling in the next frame's Update sees the
-  /// intermediate state for about one frame.
+  /// intermediate state for about one frame. Disabling the control ends it, as the coroutine
+  /// outlives the disable.
   /// </summary>
   public IEnumerator ChangeButtonState (ButtonState state, ButtonState to) {
     yield return new WaitForEndOfFrame ();
+    if (!enabled) yield break;
     buttonState = state;
     yield return new WaitForEndOfFrame ();
+    if (!enabled) yield break;
     buttonState = to;
   }
 

@@ -96,7 +96,7 @@ public class ITactileDraggable : ITactileClass, IDropHandler {
   }
 
   public void OnDrop (PointerEventData data) {
-    Debug.Log (("Dropped object was: " + data.pointerDrag).red () + '|' + data.hovered[1] + '|');
+    Debug.Log (("Dropped object was: " + data.pointerDrag).red () + '|' + (data.hovered.Count > 1 ? data.hovered[1] : null) + '|');
   }
 
 
@@ -146,9 +146,9 @@ public class ITactileDraggable : ITactileClass, IDropHandler {
 
     if (fitInParent || maxDistance > 0f) {
       // Past maxDistance from startOrigin, the pad sits exactly maxDistance away, in the direction
-      // of the drag delta.
+      // of the dragged position.
       if ((startOrigin).Gap (origin + pos).magnitude > maxDistance) {
-        transform.localPosition = startOrigin + pos.normalized * maxDistance;
+        transform.localPosition = startOrigin + (startOrigin).Gap (origin + pos).normalized * maxDistance;
       } else {
         transform.localPosition = origin + pos;
       }

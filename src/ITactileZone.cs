@@ -16,17 +16,17 @@ public class ITactileZone : MonoBehaviour {
   private bool shown = false;
 
   /// <summary>
-  /// Corners are the world position plus or minus half the rect size. Mouse and touch positions are
-  /// compared against them directly.
+  /// Corners are the world position plus or minus half the rect size, scaled by lossyScale. Mouse
+  /// and touch positions are compared against them directly.
   /// </summary>
   private Vector2 upLeftCorner {
     get {
-      return new Vector2 (-((RectTransform)transform).rect.size.x / 2 + ((RectTransform)transform).position.x, ((RectTransform)transform).rect.size.y / 2 + ((RectTransform)transform).position.y);
+      return new Vector2 (-((RectTransform)transform).rect.size.x * transform.lossyScale.x / 2 + ((RectTransform)transform).position.x, ((RectTransform)transform).rect.size.y * transform.lossyScale.y / 2 + ((RectTransform)transform).position.y);
     }
   }
   private Vector2 bottomRightCorner {
     get {
-      return new Vector2 (((RectTransform)transform).rect.size.x / 2 + ((RectTransform)transform).position.x, -((RectTransform)transform).rect.size.y / 2 + ((RectTransform)transform).position.y);
+      return new Vector2 (((RectTransform)transform).rect.size.x * transform.lossyScale.x / 2 + ((RectTransform)transform).position.x, -((RectTransform)transform).rect.size.y * transform.lossyScale.y / 2 + ((RectTransform)transform).position.y);
     }
   }
 
@@ -64,10 +64,10 @@ public class ITactileZone : MonoBehaviour {
 
     if(foundInput && !shown) {
       ShowTactileComponents(foundPos);
-      shown = false;
+      shown = true;
     } else if(shown && disableWhenNoTap) {
       HideTactileComponents();
-      shown = true;
+      shown = false;
     }
   }
 

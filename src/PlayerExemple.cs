@@ -29,7 +29,7 @@ namespace SylaLio
 
         void Update()
         {
-            if (InputManager.GetButton("Jump", player, ButtonState.pressed))
+            if (!jumping && InputManager.GetButton("Jump", player, ButtonState.pressed))
             {
                 StartCoroutine(Jump());
             }
@@ -43,6 +43,7 @@ namespace SylaLio
 
         IEnumerator Jump(float time = 1, float delay = 0)
         {
+            jumping = true;
             if (delay > 0)
             {
                 yield return new WaitForSeconds(delay);
@@ -63,6 +64,7 @@ namespace SylaLio
                 
                 yield return null;
             }
+            jumping = false;
         }
     }
 }

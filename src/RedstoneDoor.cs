@@ -47,6 +47,14 @@ namespace SylaLio
             }
         }
 
+        void OnDestroy()
+        {
+            foreach (InteractableBase i in alims)
+            {
+                i.leverAction.RemoveListener(CheckHandler);
+            }
+        }
+
         void CheckHandler(bool b)
         {
             Check();
@@ -87,6 +95,7 @@ namespace SylaLio
                 // Needs a parent transform, because the log reads its name.
                 Debug.Log($"opening door : {transform.parent.name}{isOn.ToString()}");
                 Invokes(true);
+                StopAllCoroutines();
                 StartCoroutine(OpenDoor(isOn));
             }
         }

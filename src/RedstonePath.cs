@@ -27,7 +27,7 @@ namespace SylaLio
             bool valid = true;
             foreach (InteractableBase i in alims)
             {
-                if (!i.isOn)
+                if (i && !i.isOn)
                 {
                     valid = false;
                     break;
@@ -47,6 +47,17 @@ namespace SylaLio
             }
         }
 
+        void OnDestroy()
+        {
+            foreach (InteractableBase i in alims)
+            {
+                if (i)
+                {
+                    i.leverAction.RemoveListener(CheckHandler);
+                }
+            }
+        }
+
         void CheckHandler(bool b)
         {
             Check();
@@ -57,7 +68,7 @@ namespace SylaLio
             bool valid = true;
             foreach (InteractableBase i in alims)
             {
-                if (!i.isOn)
+                if (i && !i.isOn)
                 {
                     valid = false;
                     break;

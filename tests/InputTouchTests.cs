@@ -148,6 +148,21 @@ public class InputTouchTests : IDisposable
         Step(0.075f); Near(Vector3.one, squeezed.transform.localScale);
     }
 
+    // On a canvas scaled by 2 a release 80 px off the 100 px button's centre is inside. Hidden
+    // while held, then shown, it keeps no stale state and takes a new pointer.
+    [Fact]
+    public void ScaledButtonReleasesInsideAndHidingForgetsTheHeldPress()
+    {
+        var scaled = Ui(canvas, 0, 0).transform; scaled.localScale = Vector3.one * 2;
+        var button = Ui(scaled, 100, 100).AddComponent<ITactileButton>();
+        Step();
+        button.OnPointerDown(P(960, 540)); EngineLoop.Run(0.1f);
+        button.OnPointerUp(P(1040, 620)); Step(); Assert.Equal(ButtonState.released, button.state);
+        button.OnPointerDown(P(960, 540)); button.Hide(0); Step(); button.Show(0);
+        Assert.Equal(ButtonState.up, button.state);
+        Step(); button.OnPointerDown(P(960, 540, 2)); Step(); Assert.Equal(ButtonState.pressed, button.state);
+    }
+
     [Theory]
     [InlineData(false, false, false, false, 30f, 0f, 100f, 0f, 30f, 0f)]
     [InlineData(true, false, true, false, 0f, 0f, 30f, 20f, 0f, -20f)]
@@ -162,6 +177,18 @@ public class InputTouchTests : IDisposable
         Step();
         pad.OnPointerDown(P(500, 500)); pad.OnDrag(P(500 + dx, 500 + dy));
         Near(x, y, pad.transform.localPosition);
+    }
+
+    // Left at (0,60), a drag of (100,0) reaches (100,60): clamped to 100 along it.
+    [Fact]
+    public void PadLeftOffsetClampsTowardItsDraggedPosition()
+    {
+        var pad = Ui(Ui(canvas, 200, 100).transform, 40, 40).AddComponent<ITactileDraggable>();
+        pad.returnToOrigin = false; pad.maxDistance = 100;
+        Step();
+        pad.OnPointerDown(P(500, 500)); pad.OnDrag(P(500, 560)); pad.OnPointerUp(P(500, 560));
+        pad.OnPointerDown(P(500, 500)); pad.OnDrag(P(600, 500));
+        Near(85.75f, 51.45f, pad.transform.localPosition);
     }
 
     [Fact]
@@ -185,15 +212,20 @@ public class InputTouchTests : IDisposable
     [Fact]
     public void ZoneShowsItsControlsWhereAPressStartsInsideIt()
     {
-        var zone = Ui(canvas, 400, 400).AddComponent<ITactileZone>();
+        // Scaled by 2, the 200 px zone spans 400 screen px.
+        var scaled = Ui(canvas, 0, 0).transform; scaled.localScale = Vector3.one * 2;
+        var zone = Ui(scaled, 200, 200).AddComponent<ITactileZone>();
         var button = Ui(zone.transform, 50, 50).AddComponent<ITactileButton>();
         zone.toEnable = new ITactileClass[] { button };
         Step(); Assert.False(button.enabled);
         Input.SetTouches(new Touch { position = new Vector2(100, 100) }); Step(); Assert.False(button.enabled);
         Input.SetTouches(new Touch { position = new Vector2(800, 400) }, new Touch { fingerId = 1, position = new Vector2(1100, 700) });
         Step(); Assert.True(button.enabled); Near(1100, 700, button.transform.position);
-        Input.SetMousePosition(new Vector3(900, 450)); Input.SetMouseButton(0, true);
-        Step(); Near(900, 450, button.transform.position);
+        // Shown controls stay put; with disableWhenNoTap a frame with no press hides them.
+        Input.SetTouches(); Input.SetMousePosition(new Vector3(900, 450)); Input.SetMouseButton(0, true);
+        Step(); Near(1100, 700, button.transform.position);
+        zone.disableWhenNoTap = true; Input.SetMouseButton(0, false); Step(); Assert.False(button.enabled);
+        Input.SetMouseButton(0, true); Step(); Assert.True(button.enabled); Near(900, 450, button.transform.position);
     }
 
     [Fact]
