@@ -250,7 +250,7 @@ namespace SylaLio.Tests
             PressurePlate a = Piece<PressurePlate>(0), b = Piece<PressurePlate>(10);
             a.lr = a.gameObject.AddComponent<LineRenderer>();
             RedstonePath path = Piece<RedstonePath>(20);
-            path.alims.AddRange(new[] { a, null, b });
+            path.alims.AddRange(new[] { null, a, b });
             RedstoneDoor and = Door(false, path), or = Door(true, a, b);
             var mover = Piece<Mov_Rotat_Scale>(30);
             mover.alims.Add(a);
