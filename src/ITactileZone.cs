@@ -62,10 +62,11 @@ public class ITactileZone : MonoBehaviour {
       }
     }
 
+    // With disableWhenNoTap, shown controls hide once no mouse button or touch is held.
     if(foundInput && !shown) {
       ShowTactileComponents(foundPos);
       shown = true;
-    } else if(shown && disableWhenNoTap) {
+    } else if(shown && disableWhenNoTap && !Input.GetMouseButton(mouseButton) && Input.touchCount == 0) {
       HideTactileComponents();
       shown = false;
     }

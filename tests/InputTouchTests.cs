@@ -221,11 +221,12 @@ public class InputTouchTests : IDisposable
         Input.SetTouches(new Touch { position = new Vector2(100, 100) }); Step(); Assert.False(button.enabled);
         Input.SetTouches(new Touch { position = new Vector2(800, 400) }, new Touch { fingerId = 1, position = new Vector2(1100, 700) });
         Step(); Assert.True(button.enabled); Near(1100, 700, button.transform.position);
-        // Shown controls stay put; with disableWhenNoTap a frame with no press hides them.
+        // Shown controls stay put; with disableWhenNoTap they hide once nothing is held.
         Input.SetTouches(); Input.SetMousePosition(new Vector3(900, 450)); Input.SetMouseButton(0, true);
         Step(); Near(1100, 700, button.transform.position);
         zone.disableWhenNoTap = true; Input.SetMouseButton(0, false); Step(); Assert.False(button.enabled);
         Input.SetMouseButton(0, true); Step(); Assert.True(button.enabled); Near(900, 450, button.transform.position);
+        Step(); Assert.True(button.enabled);
     }
 
     [Fact]

@@ -94,6 +94,8 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return keys.TryGetValue(key, out Control c) && c.Up; }
 
+        public static bool GetMouseButton(int button) { return mouseButtons.TryGetValue(button, out Control c) && c.pressed; }
+
         public static bool GetMouseButtonDown(int button) { return mouseButtons.TryGetValue(button, out Control c) && c.Down; }
 
         public static bool GetMouseButtonUp(int button) { return mouseButtons.TryGetValue(button, out Control c) && c.Up; }
