@@ -50,12 +50,15 @@ namespace SylaLio
                 );
 
                 List<Color> cols = new List<Color>();
+                // A flat axis (zero extent, as on a plane) is divided by 1, so its channel is 0.
+                Vector3 size = max - min;
+                size = new Vector3(size.x == 0 ? 1 : size.x, size.y == 0 ? 1 : size.y, size.z == 0 ? 1 : size.z);
 
                 // Mesh.vertices returns a new array on each access.
                 for (int i = 0, curCount = meshRef.vertices.Length; i != curCount; i++)
                 {
                     // Each vertex is offset from the bounds minimum and scaled by the bounds size.
-                    Vector3 col = ( meshRef.vertices[i] - min ).divide( max - min );
+                    Vector3 col = ( meshRef.vertices[i] - min ).divide( size );
                     // Green and blue are swapped: red is x, green is z, blue is y.
                     cols.Add( new Color(col.x, col.z, col.y, 1) );
                 }

@@ -24,6 +24,8 @@ namespace SylaLio
             // 0.1 between unit forwards is about 5.7 degrees.
             if (Vector3.Distance(fwd, target.forward) > threshold)
             {
+                // A new turn replaces a running one, so only one coroutine writes the rotation.
+                StopAllCoroutines();
                 StartCoroutine(Rerot());
                 fwd = target.forward;
             }

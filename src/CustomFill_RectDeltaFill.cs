@@ -30,9 +30,9 @@ namespace SylaLio
                     parent = transform.parent.ToRect();
                 }
 
-                // The parent's width is used whichever axis is set. A parent 600 wide and a value
-                // of .25 give 150.
-                thisR.SetSizeWithCurrentAnchors(axis, parent.rect.width * value.Clamp01());
+                // The parent's size along the axis is used. A parent 600 wide and a horizontal
+                // value of .25 give 150.
+                thisR.SetSizeWithCurrentAnchors(axis, (axis == RectTransform.Axis.Horizontal ? parent.rect.width : parent.rect.height) * value.Clamp01());
             }
         }
     }

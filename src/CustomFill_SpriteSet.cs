@@ -30,16 +30,16 @@ namespace SylaLio
 			set
 			{
 				_remapedFillAmount = value;
-				if (spriteFill.Count <= value)
+				if (spriteFill.Count <= 0)
 					return;
 				if (!i)
 				{
 					i = GetComponent<Image>();
 				}
 				i.fillAmount = Mathf.Clamp01(maths.Remap(value, oldmin, oldmax, min, max));
-				// With 5 sprites and a value of 0.5, the index is 0.5 * 4 = 2; a value of 1 picks
+				// With 5 sprites and a fill of 0.5, the index is 0.5 * 4 = 2; a fill of 1 picks
 				// the last sprite.
-				i.sprite = spriteFill[(value * (spriteFill.Count-1)).ToInt(approx)];
+				i.sprite = spriteFill[(i.fillAmount * (spriteFill.Count-1)).ToInt(approx)];
 			}
 		}
 

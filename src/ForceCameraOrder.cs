@@ -33,7 +33,8 @@ namespace SylaLio
 
 		/// <summary>
 		/// The camera is disabled so it renders only through Render, once per frame before
-		/// rendering. mCam keeps the unmodified projection.
+		/// rendering. mCam keeps the unmodified projection, which each frame's oblique one is
+		/// computed from and which the camera gets back when this is disabled.
 		/// </summary>
 		void OnEnable()
 		{
@@ -45,6 +46,7 @@ namespace SylaLio
 		void OnDisable()
 		{
 			Application.onBeforeRender -= Render;
+			camera.projectionMatrix = mCam;
 		}
 
 		private Plane worldSpacePlane
@@ -90,6 +92,7 @@ namespace SylaLio
 			// Planes transform by the inverse-transpose, so the transpose of cameraToWorld takes
 			// the world plane into camera space. CalculateObliqueMatrix expects camera space.
 			var camSpaceFarPlane = Matrix4x4.Transpose(camera.cameraToWorldMatrix) * camSpacePlane;
+			camera.projectionMatrix = mCam;
 			camera.projectionMatrix = camera.CalculateObliqueMatrix(camSpaceFarPlane);
 
 			nmCam = camera.projectionMatrix;

@@ -15,8 +15,8 @@ namespace SylaLio
 
 		/// <summary>
 		/// Each end follows its transform if one is set. Otherwise the start uses eo in the
-		/// parent's space, which requires a parent, and the end comes from
-		/// InverseTransformPoint(et).
+		/// parent's space, which requires a parent, and the end uses et in this object's space,
+		/// through TransformPoint(et).
 		/// </summary>
 		void Start()
 		{
@@ -30,7 +30,7 @@ namespace SylaLio
 				transform.parent.TransformPoint(eo),
 				t?t.position
 				:
-				transform.InverseTransformPoint(et)
+				transform.TransformPoint(et)
 			});
 		}
 
@@ -47,7 +47,7 @@ namespace SylaLio
 				transform.parent.TransformPoint(eo),
 				t?t.position
 				:
-				transform.InverseTransformPoint(et)
+				transform.TransformPoint(et)
 				});
 			}
 		}

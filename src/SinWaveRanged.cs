@@ -31,7 +31,7 @@ namespace SylaLio
         {
             float b = 0;
 
-            if (isAffectedByWorldPos == true)
+            if (isAffectedByWorldPos == false)
             {
                 b = ((_xPosAffect ? origin.x : 0) + (_yPosAffect ? origin.y : 0) + (_zPosAffect ? origin.z : 0)) * posAffectScale;
             }

@@ -80,6 +80,9 @@ namespace SylaLio.Tests
         {
             var wr = Add<SinWaveRanged>();
             wr.a = 2; wr._y = true;
+            var ww = Add<SinWaveRanged>(1, 0, 0, Go(2).transform);
+            var wl = Add<SinWaveRanged>(1);
+            ww._y = ww._xPosAffect = wl._y = wl._xPosAffect = true; wl.isAffectedByWorldPos = false;
             var sc = Add<SinScale>();
             sc.a = .2f; sc._x = true;
             var sr = Add<SinScaleRanged>();
@@ -99,6 +102,9 @@ namespace SylaLio.Tests
 
             float t = Time.time, s = Mathf.Sin(t), ps = maths.pSin(t), ss = Mathf.Sin(t + ps);
             Near(1 + s, wr.transform.localPosition.y);
+            // World mode takes its phase from world x 3, local mode from local x 1 (no parent).
+            Near((1 + Mathf.Sin(t + 3)) / 2, ww.transform.localPosition.y);
+            Near((1 + Mathf.Sin(t + 1)) / 2, wl.transform.localPosition.y);
             Near(1 + .2f * ss, sc.transform.localScale.x);
             Near(1 + 2 * ps, sr.transform.localScale.y);
             Near(new Vector3(1 + .5f * ss, 1 + .2f * ss, 1), su.transform.localScale);
@@ -246,6 +252,8 @@ namespace SylaLio.Tests
             var onDistance = Add<CopyRotOnDistance>();
             var line = Add<LRTarget>();
             line.o = t; line.t = follow.transform;
+            var end = Add<LRTarget>(2);
+            end.o = t; end.et = Vector3.up; end.updt = false;
             follow.followed = snap.followed = axised.followed = t; snap.threshold = .1f; axised.targetValues.x = true;
             local.target = world.target = rot.target = axis.target = onDistance.target = t;
             rot.eulerCorrection = new Vector3(0, 10, 0);
@@ -254,6 +262,10 @@ namespace SylaLio.Tests
             Near(new Vector3(4.5f, 2, -1), follow.transform.position);
             Near(t.position, line.GetComponent<LineRenderer>().GetPosition(0));
             Near(follow.transform.position, line.GetComponent<LineRenderer>().GetPosition(1));
+            Near(new Vector3(2, 1, 0), end.GetComponent<LineRenderer>().GetPosition(1));
+            end.updt = true; end.transform.position = new Vector3(5, 0, 0);
+            EngineLoop.Step(0);
+            Near(new Vector3(5, 1, 0), end.GetComponent<LineRenderer>().GetPosition(1));
             Assert.Equal(t.position, snap.transform.position);
             Near(new Vector3(4.5f, 0, 0), axised.transform.position);
             Near(new Vector3(1, 2, 3), local.transform.localPosition);

@@ -180,6 +180,10 @@ namespace SylaLio.Tests
             Assert.Same(mesh, assign.meshRef);
             // Red x, green z, blue y, each over the bounds size (2, 1, 4).
             Assert.Equal(new[] { new Color(0, 0, 0, 1), new Color(1, 1, 1, 1), new Color(0.5f, 0.25f, 0.5f, 1) }, mesh.colors);
+            // A flat mesh: its zero-extent y gives blue 0.
+            Mesh plane = assign.meshRef = MeshOf(new Vector3(0, 0, 0), new Vector3(2, 0, 4), new Vector3(1, 0, 1));
+            go.SendMessage("Assign");
+            Assert.Equal(new[] { new Color(0, 0, 0, 1), new Color(1, 1, 0, 1), new Color(0.5f, 0.25f, 0, 1) }, plane.colors);
         }
 
         [Fact]
@@ -271,11 +275,20 @@ namespace SylaLio.Tests
             EngineLoop.Step();
             EngineLoop.Step();
             Assert.Equal(2, order.camera.renderCount);
+            // The clip follows the pose and comes back with it, and a disabled order gives the
+            // camera its own projection back.
+            Matrix4x4 first = order.nmCam;
+            order.transform.localRotation = Quaternion.Euler(-30, 45, 0);
+            EngineLoop.Step();
+            order.transform.localRotation = Quaternion.identity;
+            EngineLoop.Step();
+            Assert.Equal(first, order.nmCam);
 
             order.enabled = false;
+            Assert.Equal(order.mCam, order.camera.projectionMatrix);
             order.transform.localPosition = new Vector3(0, 5, 0);
             EngineLoop.Step();
-            Assert.Equal(2, order.camera.renderCount);
+            Assert.Equal(4, order.camera.renderCount);
             Near(new Vector3(0, -1, 0), chain[0].localPosition);
         }
 

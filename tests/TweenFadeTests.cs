@@ -336,6 +336,9 @@ public class TweenFadeTests : IDisposable
         var delta = Ui<CustomFill_RectDeltaFill>(bar);
         delta.remapedFillAmount = .25f;
         Assert.Equal(150f, ((RectTransform)delta.transform).rect.width);
+        delta.axis = RectTransform.Axis.Vertical;
+        delta.remapedFillAmount = .5f;
+        Assert.Equal(20f, ((RectTransform)delta.transform).rect.height);
         var round = Ui<CustomFill_RoundedRemap>(canvas);
         var set = Ui<CustomFill_SpriteSet>(canvas);
         var count = Ui<FillByCount>(canvas);
@@ -353,6 +356,10 @@ public class TweenFadeTests : IDisposable
         for (int i = 0; i < 5; i++) set.spriteFill.Add(Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero));
         set.remapedFillAmount = .5f;
         Assert.Same(set.spriteFill[2], set.GetComponent<Image>().sprite);
+        // Old range 0..8: 6 fills .75, sprite 3.
+        set.oldmax = 8;
+        set.remapedFillAmount = 6;
+        Assert.Same(set.spriteFill[3], set.GetComponent<Image>().sprite);
         count.remapedFillAmount = .57f;
         Near(.5f, count.GetComponent<Image>().fillAmount, .0001f);
     }
