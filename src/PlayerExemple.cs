@@ -41,6 +41,12 @@ namespace SylaLio
             Debug.Log(dir);
         }
 
+        void OnDisable()
+        {
+            // Deactivating the object stops a running jump, so the guard is cleared with it.
+            jumping = false;
+        }
+
         IEnumerator Jump(float time = 1, float delay = 0)
         {
             jumping = true;
