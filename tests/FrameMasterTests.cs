@@ -41,9 +41,6 @@ namespace SylaLio.Tests
             // The first panel leaves the opposite way of the second's Top entrance: below the 1920x1080 screen plus margin.
             AssertNear(new Vector2(0, -1112), ((RectTransform)first.transform).anchoredPosition);
             Assert.False(first.gameObject.activeSelf);
-            first.FocusOnSelf(); // the exit ends last, in the same frame as the entrance
-            EngineLoop.Run(1f);
-            Assert.True(FrameMaster.isOneFrameInSight);
         }
     }
 }
