@@ -20,18 +20,14 @@ public class SocialMediaButton : MonoBehaviour
         }
         set 
         {
-            // With disableGo, an empty link hides the whole object and a filled one also makes the
-            // button interactable. Otherwise only the button is made non-interactable.
+            // An empty link makes the button non-interactable and a filled one interactable. With
+            // disableGo, an empty link also hides the whole object.
             _link = value;
             if(disableGo)
             {
                 gameObject.SetActive(utils.IsFilled(_link));
-                GetComponent<Button>().interactable = utils.IsFilled(_link);
             }
-            else 
-            {
-                GetComponent<Button>().interactable = utils.IsFilled(_link);
-            }
+            GetComponent<Button>().interactable = utils.IsFilled(_link);
         }
     }
 
