@@ -27,7 +27,7 @@ namespace SylaLio
                 return maxSize +
                 (((rootScaler ? rootScaler.referenceResolution.y : screenHeightRef) > 0) ?
                     Mathf.Clamp(Screen.height - (rootScaler ? rootScaler.referenceResolution.y : screenHeightRef), 0, Screen.height) *
-                    ((float)(transform.position.y / Screen.height))
+                    (transform.position.y / Screen.height)
                   : 0);
             }
         }
@@ -55,14 +55,14 @@ namespace SylaLio
             {
                 if (maxSize > 0)
                 {
-                    float mSize = maths.Clamp(dropdown2.item.transform.ToRect().rect.height * dropdown2.activeCount + additiveValue, 0, this.mSize);
+                    float height = maths.Clamp(dropdown2.item.transform.ToRect().rect.height * dropdown2.activeCount + additiveValue, 0, this.mSize);
 
-                    transform.ToRect().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mSize);
+                    transform.ToRect().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
                 }
                 else
                 {
-                    float rrmSize = dropdown2.item.transform.ToRect().rect.height * dropdown2.activeCount + additiveValue;
-                    transform.ToRect().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rrmSize);
+                    float height = dropdown2.item.transform.ToRect().rect.height * dropdown2.activeCount + additiveValue;
+                    transform.ToRect().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
                 }
                 return;
             }
