@@ -16,13 +16,13 @@ public class ScreenManager : Singleton<ScreenManager>
     /// These are computed once when the type initializes and are not updated on resize. screenSize
     /// reads the live values.
     /// </summary>
-    public static float inverseRatio = (float) Screen.height / (float) Screen.width;
-    public static float screenRatio = (float)Screen.width / (float) Screen.height;
+    public static float inverseRatio = (float) Screen.height / Screen.width;
+    public static float screenRatio = (float)Screen.width / Screen.height;
 
     /// <summary>
     /// This starts at the initial size, so no event fires for it.
     /// </summary>
-    Vector2Int lScreenSize = new Vector2Int(Screen.width, Screen.height);
+    Vector2Int lastScreenSize = new Vector2Int(Screen.width, Screen.height);
 
     /// <summary>
     /// Runs after the first scene loads and names the instance's object "ScreenManager".
@@ -40,9 +40,9 @@ public class ScreenManager : Singleton<ScreenManager>
     {
         // The size is polled in LateUpdate. onScreenChange fires once per change with the new
         // size.
-        if(lScreenSize != screenSize)
+        if(lastScreenSize != screenSize)
         {
-            lScreenSize = screenSize;
+            lastScreenSize = screenSize;
             onScreenChange?.Invoke(screenSize);
         }
     }
