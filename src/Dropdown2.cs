@@ -330,19 +330,19 @@ namespace SylaLio
         /// </summary>
         public void Align()
         {
-            int altvalue = 0;
+            int visibleRows = 0;
             for (int i = 0; i < options.Count; i++)
             {
                 RectTransform rect = options.ElementAt(i).Value.transform.ToRect();
                 if (rect.gameObject.activeSelf)
                 {
-                    rect.localPosition = new Vector3(rect.localPosition.x, -rect.rect.height * altvalue);
-                    altvalue++;
+                    rect.localPosition = new Vector3(rect.localPosition.x, -rect.rect.height * visibleRows);
+                    visibleRows++;
                 }
             }
 
             count = options.Count;
-            activeCount = altvalue;
+            activeCount = visibleRows;
             
             // Listeners such as DropDownSizeFit get the visible count.
             if (OnCountChange != null) OnCountChange(activeCount);
@@ -418,9 +418,9 @@ namespace SylaLio
         /// <summary>
         /// Choosing the current item skips the change event but still closes the list.
         /// </summary>
-        public void SelectOption(DropdownItem ndi)
+        public void SelectOption(DropdownItem newItem)
         {           
-            if (value != ndi)
+            if (value != newItem)
             {
                 if (lastValue)
                 {
@@ -432,7 +432,7 @@ namespace SylaLio
                 {
                     lastValue.Select(false);
                 }
-                value = ndi;
+                value = newItem;
                 if (value)
                 {
                     value.Select(true);
