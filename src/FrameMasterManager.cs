@@ -15,27 +15,27 @@ public class FrameMasterManager : Singleton<FrameMasterManager>
    void Start()
   {
     if (!useMaterialDecoil) return;
-    Shader _I= Shader.Find("SylaLio/UI/OffsetbyIndex");
-    Shader _T = Shader.Find("SylaLio/UI/TextOffsetByIndex");
+    Shader imageShader= Shader.Find("SylaLio/UI/OffsetbyIndex");
+    Shader textShader = Shader.Find("SylaLio/UI/TextOffsetByIndex");
 
     // Materials are built only once, in Start. A FrameMaster added to fms later gets no indexed
     // material.
-    if (_I != null&&_I.name == "SylaLio/UI/OffsetbyIndex" && _T!=null && _T.name == "SylaLio/UI/TextOffsetByIndex" )
+    if (imageShader != null&&imageShader.name == "SylaLio/UI/OffsetbyIndex" && textShader!=null && textShader.name == "SylaLio/UI/TextOffsetByIndex" )
     {
       for(int i=0;i<fms.Count;i++)
       {
-        Material mI = new Material(_I);
+        Material mI = new Material(imageShader);
         mI.name = fms[i].name + "_" + i;
         // _Index i matches the i-th entry that Update writes into _FrameMasterDecoils, so the
         // order of fms must not change after Start.
         mI.SetInt("_Index", i);
-        Material mText = new Material(_T);
+        Material mText = new Material(textShader);
         mText.name = fms[i].name + "_" + i;
         mText.SetInt("_Index", i);
         SetMaterialRecursively(fms[i].transform, mI, mText);
       } 
     }
-    else Debug.Log("wrong shader found : " + (_I != null ? _I.name : "null") + "/" + (_T != null ? _T.name : "null"));
+    else Debug.Log("wrong shader found : " + (imageShader != null ? imageShader.name : "null") + "/" + (textShader != null ? textShader.name : "null"));
   }
   /// <summary>
   /// Each transform gets at most one material, checked as Image, then Text, then RawImage. The
@@ -60,8 +60,8 @@ public class FrameMasterManager : Singleton<FrameMasterManager>
    void Update()
   {
     // Filled in fms order on every frame, so that entry i matches the material whose _Index is i.
-    List<Vector4> vs = new List<Vector4>();
-    foreach(FrameMaster f in fms){ vs.Add(f.move);
+    List<Vector4> decoils = new List<Vector4>();
+    foreach(FrameMaster f in fms){ decoils.Add(f.move);
 
       // Ignored while a transition runs, so a release cannot start a second focus change.
       if (f && InputManager.GetButton(f.gameObject.name, ButtonState.released) && FrameMaster.focusOnTarget != null && FrameMaster.transiting == false)
@@ -71,8 +71,8 @@ public class FrameMasterManager : Singleton<FrameMasterManager>
     }
 
     if (!useMaterialDecoil) return;
-    Shader.SetGlobalInt("_FrameMasterCount", vs.Count );
-    Shader.SetGlobalVectorArray("_FrameMasterDecoils", vs);
+    Shader.SetGlobalInt("_FrameMasterCount", decoils.Count );
+    Shader.SetGlobalVectorArray("_FrameMasterDecoils", decoils);
   }
 }
 }
