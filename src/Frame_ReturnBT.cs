@@ -33,17 +33,17 @@ public class Frame_ReturnBT : Singleton<Frame_ReturnBT>
   }
   static void RemoveAfter(FrameMaster master)
   {
-    List<FrameMaster> l = new List<FrameMaster>();
+    List<FrameMaster> kept = new List<FrameMaster>();
     for(int i = 0; i < FrameSequence.Count; i++) {
-      if (master != FrameSequence[i]) l.Add(FrameSequence[i]);
+      if (master != FrameSequence[i]) kept.Add(FrameSequence[i]);
       else
       {
-        l.Add(FrameSequence[i]);
+        kept.Add(FrameSequence[i]);
         // Stops the loop right after master is kept.
         i = FrameSequence.Count + 1;
       }
     }
-    FrameSequence.Clear();FrameSequence = l;
+    FrameSequence.Clear();FrameSequence = kept;
   }
   void Update()
   {
