@@ -12,7 +12,7 @@ namespace SylaLio
         public UnityEvent onFirstSelect;
         string input;
 
-        InputField IF;
+        InputField inputField;
         // Start is called before the first frame update
         void Start()
         {
@@ -28,10 +28,10 @@ namespace SylaLio
         public void OnSelect(BaseEventData eventData)
         {
             // Only fetched here, so OnDeselect depends on an earlier OnSelect.
-            IF = GetComponent<InputField>();
-            input = IF.text;
+            inputField = GetComponent<InputField>();
+            input = inputField.text;
             if (!string.IsNullOrEmpty(text))
-                IF.text = text;
+                inputField.text = text;
             onFirstSelect.Invoke();
         }
 
@@ -46,9 +46,9 @@ namespace SylaLio
         }
         public void OnDeselect(BaseEventData eventData)
         {
-            if (text.StartsWith(IF.text))
+            if (text.StartsWith(inputField.text))
             {
-                IF.text = input;
+                inputField.text = input;
                 return;
             }
             Remove();
