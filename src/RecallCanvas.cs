@@ -14,14 +14,14 @@ namespace SylaLio
 
         private void Update()
         {
-            CanvasScaler component = GetComponent<CanvasScaler>();
+            CanvasScaler scaler = GetComponent<CanvasScaler>();
             if (tilt)
             {
-                component.referencePixelsPerUnit += 0.001f;
+                scaler.referencePixelsPerUnit += 0.001f;
             }
             else
             {
-                component.referencePixelsPerUnit -= 0.001f;
+                scaler.referencePixelsPerUnit -= 0.001f;
             }
             tilt = !tilt;
         }
