@@ -7,10 +7,10 @@ using SylaLio.PagingPipeline;
 public class ScriptableUIListedManager : Singleton<ScriptableUIListedManager>
 {
     /// <summary>
-    /// _t holds the last applied theme. Starting at -1, it differs from any valid theme, so the
-    /// first Update always broadcasts and saves.
+    /// appliedTheme holds the last applied theme. Starting at -1, it differs from any valid theme,
+    /// so the first Update always broadcasts and saves.
     /// </summary>
-    static int _t = -1;
+    static int appliedTheme = -1;
 
     public static OnDelegate onThemeSelect;
     /// <summary>
@@ -26,7 +26,7 @@ public class ScriptableUIListedManager : Singleton<ScriptableUIListedManager>
             }
             else 
             {
-                return _t;
+                return appliedTheme;
             }
         }
     }
@@ -41,13 +41,13 @@ public class ScriptableUIListedManager : Singleton<ScriptableUIListedManager>
     {
         // Changes are found by polling, so any write to theme is broadcast and saved on the next
         // Update, in edit mode too.
-        if(_t != theme)
+        if(appliedTheme != theme)
         {
             // Invoke on each component the change of theme
             onThemeSelect?.Invoke();
 
             // Update singleton
-            _t = theme;
+            appliedTheme = theme;
 
             // Update save
             PlayerPrefs.SetInt("ColorTheme", theme);
