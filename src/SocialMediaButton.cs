@@ -33,11 +33,11 @@ public class SocialMediaButton : MonoBehaviour
 
     void Awake()
     {
-        Button t = GetComponent<Button>();
+        Button button = GetComponent<Button>();
 
-        t.interactable = utils.IsFilled(_link);
+        button.interactable = utils.IsFilled(_link);
 
-        t.onClick.AddListener(OpenURL);
+        button.onClick.AddListener(OpenURL);
     }
 
     void OpenURL()
