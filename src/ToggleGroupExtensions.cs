@@ -6,7 +6,7 @@ namespace SylaLio
 {
     public static class ToggleGroupExtensions
     {
-        static FieldInfo toggles = typeof(ToggleGroup).GetField("m_Toggles", BindingFlags.Instance | BindingFlags.NonPublic);
+        static FieldInfo togglesField = typeof(ToggleGroup).GetField("m_Toggles", BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>
         /// A copy of the toggles registered with the group, in registration order. ToggleGroup
@@ -14,7 +14,7 @@ namespace SylaLio
         /// </summary>
         public static List<Toggle> GetToggles(this ToggleGroup group)
         {
-            return new List<Toggle>((List<Toggle>)toggles.GetValue(group));
+            return new List<Toggle>((List<Toggle>)togglesField.GetValue(group));
         }
     }
 }
