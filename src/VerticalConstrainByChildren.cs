@@ -55,9 +55,9 @@ namespace SylaLio
                 // Inactive children, and children with a pivot.y of 0 or below, add nothing.
                 if (item.gameObject.activeSelf && item.pivot.y > 0)
                 {
-                    var vector = heightAnchors(item);
-                    returnVector.x = Mathf.Min(returnVector.x, Mathf.Min(vector.x, vector.y));
-                    returnVector.y = Mathf.Max(returnVector.y, Mathf.Max(vector.x, vector.y));
+                    var edges = heightAnchors(item);
+                    returnVector.x = Mathf.Min(returnVector.x, Mathf.Min(edges.x, edges.y));
+                    returnVector.y = Mathf.Max(returnVector.y, Mathf.Max(edges.x, edges.y));
                 }
             }
 
