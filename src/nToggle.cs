@@ -73,8 +73,8 @@ public class nToggle : ITactileClass {
 
     while (elapsed < 1f) {
       elapsed = Mathf.Clamp01 (elapsed + Time.deltaTime / time);
-      float val = reversed ? (1-elapsed) : elapsed;
-      dot.transform.localPosition = Vector3.Lerp (Vector3.right * initDotPos, -Vector3.right * initDotPos, val);
+      float progress = reversed ? (1-elapsed) : elapsed;
+      dot.transform.localPosition = Vector3.Lerp (Vector3.right * initDotPos, -Vector3.right * initDotPos, progress);
       float dotMaxRadius = transform.ToRect().rect.width;
       float dotXGap = initDotPos.Abs ().Map (0f, dotMaxRadius, 0f, 1f);
       dotMaxRadius = (dotMaxRadius - initDotPos.Abs ()).Map (0f, dotMaxRadius, 0f, 1f);
