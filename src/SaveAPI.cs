@@ -25,8 +25,7 @@ namespace SylaLio
                 // FileMode.Create truncates an existing file, so a failed write can leave it
                 // partial. Files live in persistentDataPath.
                 using var sw = new StreamWriter(new FileStream(Path.Combine(Application.persistentDataPath, fileName), FileMode.Create));
-                string s = Serialize( obj);
-                sw.Write( s);
+                sw.Write( Serialize( obj));
                 sw.Dispose();
             }
             catch (Exception e)
@@ -48,8 +47,7 @@ namespace SylaLio
                 using var sr = new StreamReader(new FileStream(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open));
                 try
                 {
-                    string s = sr.ReadToEnd();
-                    t = Deserialize<T>(s);
+                    t = Deserialize<T>(sr.ReadToEnd());
 
                     sr.Dispose();
                     return true;
