@@ -267,15 +267,15 @@ namespace SylaLio
             // Set first so the copy made from item carries this text.
             label.text = s;
             Debug.Log("Adding : " + s.red() + enabled.ToString());
-            GameObject d = item.gameObject.Duplicate();
-            d.SetActive(enabled);            
-            d.name = s;
-            DropdownItem db = item.GetComponent<DropdownItem>();
-            if (db)
+            GameObject copy = item.gameObject.Duplicate();
+            copy.SetActive(enabled);            
+            copy.name = s;
+            DropdownItem templateItem = item.GetComponent<DropdownItem>();
+            if (templateItem)
             {
-                db.Select(false);
+                templateItem.Select(false);
             }
-            return d;
+            return copy;
         }
 
         public void SetActiveOptionList(List<string> _options)
