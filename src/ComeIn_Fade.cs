@@ -24,8 +24,8 @@ namespace SylaLio
                 t.GetComponent<Image>().CrossFadeAlpha(alpha, FrameMaster.focusElementsTransitionTime, true);
             if (t.GetComponent<Text>())
                 t.GetComponent<Text>().CrossFadeAlpha(alpha, FrameMaster.focusElementsTransitionTime, true);
-            if (recursive) foreach (Transform _t in t)
-                    Fade(_t, alpha);
+            if (recursive) foreach (Transform child in t)
+                    Fade(child, alpha);
         }
 
         public override void Show()
@@ -61,8 +61,8 @@ namespace SylaLio
                 t.GetComponent<Image>().CrossFadeAlpha(alpha, FrameMaster.focusElementsTransitionTime, true);
             if (t.GetComponent<Text>())
                 t.GetComponent<Text>().CrossFadeAlpha(alpha, FrameMaster.focusElementsTransitionTime, true);
-            if (recursive) foreach (Transform _t in t)
-                    Fade(_t, alpha);
+            if (recursive) foreach (Transform child in t)
+                    Fade(child, alpha);
         }
 
         public override void Show()
