@@ -25,12 +25,12 @@ namespace SylaLio
         {
             Image img = GetComponent<Image>();
 
-            float _d = 0;
-            while (_d < 1)
+            float progress = 0;
+            while (progress < 1)
             {
                 // Finishes after time seconds; reversed runs from 1 down to 0.
-                _d = Mathf.Clamp01(_d + Time.deltaTime / time);
-                float d = reversed ? 1 - _d : _d;
+                progress = Mathf.Clamp01(progress + Time.deltaTime / time);
+                float d = reversed ? 1 - progress : progress;
                 img.fillAmount = Easer.Ease(d, EaseType.InOut, EaseFunc.Quart);
                 yield return null;
             }
