@@ -21,13 +21,13 @@ namespace SylaLio.Fade
 
         public bool alphaOnly;
 
-        public fadinRenderer(Renderer r, Color[] startFill, Color[] endFill, float time, float delay, bool ease, bool ignoreTimeScale, bool alphaOnly = false)
+        public fadinRenderer(Renderer r, Color[] startColors, Color[] endColors, float time, float delay, bool ease, bool ignoreTimeScale, bool alphaOnly = false)
         {
             // Progress starts at minus the delay. For example, delay 0.5 gives t = -0.5.
             this.t = -delay;
             this.materials = r.materials;
-            this.startColors = startFill;
-            this.endColors = endFill;
+            this.startColors = startColors;
+            this.endColors = endColors;
             this.time = time;
             this.ease = ease;
             this.ignoreTimeScale = ignoreTimeScale;
@@ -51,12 +51,12 @@ namespace SylaLio.Fade
 
         public bool alphaOnly;
 
-        public fadinGraphic(Color startFill, Color endFill, float time, float delay, bool ease, bool ignoreTimeScale, bool alphaOnly = false)
+        public fadinGraphic(Color startColor, Color endColor, float time, float delay, bool ease, bool ignoreTimeScale, bool alphaOnly = false)
         {
             // Progress starts at minus the delay, as in fadinRenderer.
             this.t = -delay;
-            this.startColor = startFill;
-            this.endColor = endFill;
+            this.startColor = startColor;
+            this.endColor = endColor;
             this.time = time;
             this.ease = ease;
             this.ignoreTimeScale = ignoreTimeScale;
