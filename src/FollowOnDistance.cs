@@ -48,8 +48,7 @@ namespace SylaLio
                 t = Mathf.Clamp01(t + Time.deltaTime / time);
                 if (followed != null)
                 {
-                    var position = start.Lerp(followed.position, Easer.Ease(t, easeType3, easeFunc3));
-                    transform.position = position;
+                    transform.position = start.Lerp(followed.position, Easer.Ease(t, easeType3, easeFunc3));
                     if (copyRot)
                     {
                         transform.rotation = followed.rotation;

@@ -22,11 +22,10 @@ namespace SylaLio
             {
                 if (lookAtFixTarget)
                 {
-                    var hTarget = fixTarget;
                     if (lockY)
-                        transform.LookHorizontal(hTarget);
+                        transform.LookHorizontal(fixTarget);
                     else
-                        transform.LookAt(hTarget);
+                        transform.LookAt(fixTarget);
                     // The correction is added once over a fresh look each frame, so it never
                     // accumulates.
                     transform.localEulerAngles += correction;
