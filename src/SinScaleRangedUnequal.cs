@@ -28,7 +28,7 @@ namespace SylaLio
         {
             // A set position flag shifts that axis's phase by its world coordinate, so copies
             // placed apart pulse out of step.
-            Vector3 a = new Vector3(
+            Vector3 percent = new Vector3(
                 maths.pSin(Time.time * t + (_xPosAffect ? (transform.position.x) : 0) * posAffectScale),
                 maths.pSin(Time.time * t + (_yPosAffect ? (transform.position.y) : 0) * posAffectScale),
                 maths.pSin(Time.time * t + (_zPosAffect ? (transform.position.z) : 0) * posAffectScale)
@@ -36,9 +36,9 @@ namespace SylaLio
 
             // Mathf.Lerp clamps its blend to 0..1, so scale never leaves the vMin to vMax span.
             transform.localScale = new Vector3(
-                    _x ? Mathf.Lerp(vMin.x, vMax.x, a.x) : transform.localScale.x,
-                    _y ? Mathf.Lerp(vMin.y, vMax.y, a.y) : transform.localScale.y,
-                    _z ? Mathf.Lerp(vMin.z, vMax.z, a.z) : transform.localScale.z
+                    _x ? Mathf.Lerp(vMin.x, vMax.x, percent.x) : transform.localScale.x,
+                    _y ? Mathf.Lerp(vMin.y, vMax.y, percent.y) : transform.localScale.y,
+                    _z ? Mathf.Lerp(vMin.z, vMax.z, percent.z) : transform.localScale.z
                 );
         }
     }

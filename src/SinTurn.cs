@@ -23,13 +23,13 @@ namespace SylaLio
         }
         void Update()
         {
-            float b = Mathf.Sin(Time.time * t + ((_xPosAffect ? transform.position.x : 0) + (_yPosAffect ? transform.position.y : 0) + (_zPosAffect ? transform.position.z : 0)) * posAffectScale);
+            float sine = Mathf.Sin(Time.time * t + ((_xPosAffect ? transform.position.x : 0) + (_yPosAffect ? transform.position.y : 0) + (_zPosAffect ? transform.position.z : 0)) * posAffectScale);
             // Each ticked axis swings up to a degrees either way. For example, rest 90 with a = 10
             // gives 80 to 100.
             transform.localEulerAngles = new Vector3(
-                    _x ? origin.x + a * b : transform.localEulerAngles.x,
-                    _y ? origin.y + a * b : transform.localEulerAngles.y,
-                    _z ? origin.z + a * b : transform.localEulerAngles.z
+                    _x ? origin.x + a * sine : transform.localEulerAngles.x,
+                    _y ? origin.y + a * sine : transform.localEulerAngles.y,
+                    _z ? origin.z + a * sine : transform.localEulerAngles.z
                 );
         }
     }

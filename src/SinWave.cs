@@ -25,18 +25,18 @@ namespace SylaLio
         }
         void Update()
         {
-            float b = 0;
+            float phase = 0;
 
             if (isAffectedByWorldPos == false)
             {
                 // The phase comes from the local rest position, so identical children under
                 // differently placed parents move in step.
-                b = ((_xPosAffect ? origin.x : 0) + (_yPosAffect ? origin.y : 0) + (_zPosAffect ? origin.z : 0)) * posAffectScale;
+                phase = ((_xPosAffect ? origin.x : 0) + (_yPosAffect ? origin.y : 0) + (_zPosAffect ? origin.z : 0)) * posAffectScale;
             }
             else
             {
                 // This branch converts through transform.parent, so the object must have a parent.
-                b = (
+                phase = (
                     (_xPosAffect ? transform.parent.TransformPoint(origin).x : 0) +
                     (_yPosAffect ? transform.parent.TransformPoint(origin).y : 0) +
                     (_zPosAffect ? transform.parent.TransformPoint(origin).z : 0)
@@ -46,9 +46,9 @@ namespace SylaLio
             // Ticked axes oscillate a units either side of the rest position. The period is 2π / t
             // seconds.
             transform.localPosition = new Vector3(
-                _x ? origin.x + a * Mathf.Sin(Time.time * t + b) : transform.localPosition.x,
-                _y ? origin.y + a * Mathf.Sin(Time.time * t + b) : transform.localPosition.y,
-                _z ? origin.z + a * Mathf.Sin(Time.time * t + b) : transform.localPosition.z
+                _x ? origin.x + a * Mathf.Sin(Time.time * t + phase) : transform.localPosition.x,
+                _y ? origin.y + a * Mathf.Sin(Time.time * t + phase) : transform.localPosition.y,
+                _z ? origin.z + a * Mathf.Sin(Time.time * t + phase) : transform.localPosition.z
                 );
         }
     }

@@ -29,17 +29,17 @@ namespace SylaLio
         }
         void Update()
         {
-            float b = 0;
+            float phase = 0;
 
             if (isAffectedByWorldPos == false)
             {
-                b = ((_xPosAffect ? origin.x : 0) + (_yPosAffect ? origin.y : 0) + (_zPosAffect ? origin.z : 0)) * posAffectScale;
+                phase = ((_xPosAffect ? origin.x : 0) + (_yPosAffect ? origin.y : 0) + (_zPosAffect ? origin.z : 0)) * posAffectScale;
             }
             else
             {
                 // This branch converts the rest position through transform.parent, so a parent is
                 // required here.
-                b =   (
+                phase =   (
                     (_xPosAffect ? transform.parent.TransformPoint(origin).x : 0) + 
                     (_yPosAffect ? transform.parent.TransformPoint(origin).y : 0) +
                     (_zPosAffect ? transform.parent.TransformPoint(origin).z : 0)   
@@ -49,9 +49,9 @@ namespace SylaLio
             // The sine's -1..1 range is the source range and the axis's vMin..vMax the target.
             // With the default y of 0..1 and a = 2, the offset spans 0 to 2 above rest.
             transform.localPosition = new Vector3(
-                _x ? origin.x + a * maths.RemapClamped(Mathf.Sin(Time.time * t + b), -1, 1, vMin.x, vMax.x) : transform.localPosition.x,
-                _y ? origin.y + a * maths.RemapClamped(Mathf.Sin(Time.time * t + b), -1, 1, vMin.y, vMax.y) : transform.localPosition.y,
-                _z ? origin.z + a * maths.RemapClamped(Mathf.Sin(Time.time * t + b), -1, 1, vMin.z, vMax.z) : transform.localPosition.z
+                _x ? origin.x + a * maths.RemapClamped(Mathf.Sin(Time.time * t + phase), -1, 1, vMin.x, vMax.x) : transform.localPosition.x,
+                _y ? origin.y + a * maths.RemapClamped(Mathf.Sin(Time.time * t + phase), -1, 1, vMin.y, vMax.y) : transform.localPosition.y,
+                _z ? origin.z + a * maths.RemapClamped(Mathf.Sin(Time.time * t + phase), -1, 1, vMin.z, vMax.z) : transform.localPosition.z
                 );
         }
     }
