@@ -34,13 +34,13 @@ namespace SylaLio
         IEnumerator Rerot()
         {
             float t = 0f;
-            var q = transform.rotation;
+            var from = transform.rotation;
             while (t < 1f)
             {
                 t = Mathf.Clamp01(t + Time.deltaTime / time);
                 // The end rotation is re-read each frame, so the turn tracks a target that keeps
                 // moving.
-                transform.rotation = Quaternion.Slerp(q, target.rotation * Quaternion.Euler(eulerCorrection), Easer.Ease(t, EaseType.InOut, EaseFunc.Quart));
+                transform.rotation = Quaternion.Slerp(from, target.rotation * Quaternion.Euler(eulerCorrection), Easer.Ease(t, EaseType.InOut, EaseFunc.Quart));
                 yield return null;
             }
         }

@@ -7,14 +7,14 @@ namespace SylaLio
     public class FillOnEnable : MonoBehaviour
     {
         Image image;
-        float f;
+        float targetFill;
 
         void Awake()
         {
             image = GetComponent<Image>();
             // The fill amount set in the editor is captured once and used as the target on every
             // enable.
-            f = image.fillAmount;
+            targetFill = image.fillAmount;
         }
 
         void OnEnable()
@@ -23,7 +23,7 @@ namespace SylaLio
             image.fillAmount = 0;
             // Every enable restarts from empty. The third argument makes the start depend on where
             // the image sits on screen.
-            image.FillTo(f, 1, Mathf.Abs(transform.position.x / Screen.width) + (Mathf.Abs((transform.position.y + 250) / Screen.height)).OneMinus(), true, false);
+            image.FillTo(targetFill, 1, Mathf.Abs(transform.position.x / Screen.width) + (Mathf.Abs((transform.position.y + 250) / Screen.height)).OneMinus(), true, false);
         }
     }
 }

@@ -29,14 +29,14 @@ namespace SylaLio
         {
             // x runs along right, y along up and z along forward; these are the transform's axes
             // in world space.
-            Vector3 localPosition = transform.right * relativeDirection.x + transform.forward * relativeDirection.z + transform.up * relativeDirection.y;
+            Vector3 offset = transform.right * relativeDirection.x + transform.forward * relativeDirection.z + transform.up * relativeDirection.y;
             if (transform.GetComponent<MonoBehaviour>())
             {
-                transform.GetComponent<MonoBehaviour>().StartCoroutine(MoveCoroutine(transform, transform.position + localPosition, time, delay, type, func));
+                transform.GetComponent<MonoBehaviour>().StartCoroutine(MoveCoroutine(transform, transform.position + offset, time, delay, type, func));
             }
             else
             {
-                SingletonManager.GetSingle<SingletonCoroutineHandler>().StartCoroutine(MoveCoroutine(transform, transform.position + localPosition, time, delay, type, func));
+                SingletonManager.GetSingle<SingletonCoroutineHandler>().StartCoroutine(MoveCoroutine(transform, transform.position + offset, time, delay, type, func));
             }
         }
 

@@ -4,12 +4,12 @@ namespace SylaLio
 {
     public class StandStill : MonoBehaviour
     {
-        Vector3 ro, po;
+        Vector3 startEuler, startPosition;
         public bool x, y, z;
         void Awake()
         {
-            po = transform.position;
-            ro = transform.eulerAngles;
+            startPosition = transform.position;
+            startEuler = transform.eulerAngles;
         }
 
         /// <summary>
@@ -18,12 +18,12 @@ namespace SylaLio
         /// </summary>
         void LateUpdate()
         {
-            transform.position = po;
-            var st = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
-            if (x) st.x = ro.x;
-            if (y) st.y = ro.y;
-            if (z) st.z = ro.z;
-            transform.eulerAngles = st;
+            transform.position = startPosition;
+            var euler = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+            if (x) euler.x = startEuler.x;
+            if (y) euler.y = startEuler.y;
+            if (z) euler.z = startEuler.z;
+            transform.eulerAngles = euler;
         }
     }
 }
