@@ -10,14 +10,14 @@ public class JoystickTurn : MonoBehaviour {
   /// correctionAngle. With PosAffect (1,1) and localPosition (0,-30), the angle is -30.
   /// </summary>
   private void LateUpdate () {
-    float angle1 = (PosAffect * transform.localPosition).magnitude;
+    float angle = (PosAffect * transform.localPosition).magnitude;
     if (Mathf.Abs ((PosAffect * transform.localPosition).normalized.x) > Mathf.Abs ((PosAffect * transform.localPosition).normalized.y)) {
-      angle1 *= (PosAffect * transform.localPosition).normalized.x;
+      angle *= (PosAffect * transform.localPosition).normalized.x;
     } else {
-      angle1 *= (PosAffect * transform.localPosition).normalized.y;
+      angle *= (PosAffect * transform.localPosition).normalized.y;
     }
-    angle1 += correctionAngle;
-    transform.eulerAngles = Vector3.forward * (angle1);
+    angle += correctionAngle;
+    transform.eulerAngles = Vector3.forward * (angle);
   }
 }
 
