@@ -31,8 +31,8 @@ public class TactileJoystick : OtherJoystick {
       if (pad.GetComponent<ITactileDraggable> ()) {
         padPos = pad.GetComponent<ITactileDraggable> ().localPos;
       }
-      Vector2 rectWidth = new Vector2 (((RectTransform)pad.parent).rect.width, ((RectTransform)pad.parent).rect.height) / 2;
-      return (padPos / rectWidth);
+      Vector2 halfSize = new Vector2 (((RectTransform)pad.parent).rect.width, ((RectTransform)pad.parent).rect.height) / 2;
+      return (padPos / halfSize);
     }
   }
 
@@ -77,14 +77,14 @@ public class TactileJoystick : OtherJoystick {
   IEnumerator VibrateOnStep () {
     if (stepsVibration > 0f) {
 
-      Vector2 valu = axisValue.Abs () / stepsVibration;
-      lastStep = new Vector2Int (Mathf.FloorToInt (valu.x), Mathf.FloorToInt (valu.y));
+      Vector2 steps = axisValue.Abs () / stepsVibration;
+      lastStep = new Vector2Int (Mathf.FloorToInt (steps.x), Mathf.FloorToInt (steps.y));
       while (vibrateOnSteps) {
-        valu = axisValue.Abs () / stepsVibration;
-        if (lastStep != new Vector2Int (Mathf.FloorToInt (valu.x), Mathf.FloorToInt (valu.y))) {
-          lastStep = new Vector2Int (Mathf.FloorToInt (valu.x), Mathf.FloorToInt (valu.y));
+        steps = axisValue.Abs () / stepsVibration;
+        if (lastStep != new Vector2Int (Mathf.FloorToInt (steps.x), Mathf.FloorToInt (steps.y))) {
+          lastStep = new Vector2Int (Mathf.FloorToInt (steps.x), Mathf.FloorToInt (steps.y));
         }
-        valu = axisValue.Abs () / biggerStepsVibration;
+        steps = axisValue.Abs () / biggerStepsVibration;
         yield return null;
       }
     }
