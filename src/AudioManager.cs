@@ -118,7 +118,7 @@ namespace SylaLio
         /// The setter adds Follow and an AudioSource to the given object and stores that source, so
         /// the object becomes the template for pooled sounds.
         /// </summary>
-        static GameObject g
+        static GameObject soundTemplate
         {
             get 
             {
@@ -140,10 +140,10 @@ namespace SylaLio
             {
                 // When no template is set, a "SoundEvent" object is built on first use. Its name
                 // is the pool key.
-                if(g)
-                    return g;
+                if(soundTemplate)
+                    return soundTemplate;
                 else 
-                    return g = new GameObject("SoundEvent");
+                    return soundTemplate = new GameObject("SoundEvent");
             }
         }
 
@@ -317,7 +317,7 @@ namespace SylaLio
                 return;
             }
             // The linear mapping sends 0..1 to -80..0 dB, so 0.5 gives -40 dB.
-            g.audioMixer.SetFloat(param, maths.RemapClamped(intensity,0,1f, muted, 0));
+            g.audioMixer.SetFloat(param, maths.RemapClamped(intensity,0,1f, muted, heard));
         }
 
         ///
@@ -337,7 +337,7 @@ namespace SylaLio
                 a.SetFloat(param, Mathf.Log10(intensity) * 20f);
                 return;
             }
-            a.SetFloat(param, maths.RemapClamped(intensity,0,1f, muted, 0));
+            a.SetFloat(param, maths.RemapClamped(intensity,0,1f, muted, heard));
         }
     }
 
