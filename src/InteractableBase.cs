@@ -12,7 +12,7 @@ namespace SylaLio
         /// <summary>
         /// Ground-plane reach, the same as a PressurePlate's.
         /// </summary>
-        const float reach = 0.7f;
+        protected const float reach = 0.7f;
 
         public bool isOn;
         public unityBoolEvent leverAction = new unityBoolEvent();

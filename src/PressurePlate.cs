@@ -38,7 +38,7 @@ namespace SylaLio
             foreach (PlayerReplay r in ReplayManager.activeReplays)
             {
                 // Only x and z count, so height differences are ignored.
-                if (r.transform.position.xz().Gap(transform.position.xz()).magnitude < 0.7f)
+                if (r.transform.position.xz().Gap(transform.position.xz()).magnitude < reach)
                 {
                     valid = true;
                 }
