@@ -108,8 +108,8 @@ namespace SylaLio
             ragdoll.gameObject.GetComponent<Collider>().enabled = true;
             Rigidbody rb = ragdoll.gameObject.GetComponent<Rigidbody>();
             rb.isKinematic = false;
-            Vector3 ra = Quaternion.AngleAxis(Random.Range(-ragdollRandomDir, ragdollRandomDir), Vector3.up) * transform.forward;
-            rb.velocity = ra.normalized * ragdollPower;
+            Vector3 direction = Quaternion.AngleAxis(Random.Range(-ragdollRandomDir, ragdollRandomDir), Vector3.up) * transform.forward;
+            rb.velocity = direction.normalized * ragdollPower;
 
             // Zero or less leaves the angular velocity as it is.
             if (ragdollRandomAngle > 0)
