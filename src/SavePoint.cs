@@ -24,11 +24,11 @@ namespace SylaLio
 
         public void SetObjectsActive()
         {
-            foreach (PlayerReplay obj in ToEnable)
+            foreach (PlayerReplay replay in ToEnable)
             {
-                if (obj)
+                if (replay)
                 {
-                    obj.enabled = true;
+                    replay.enabled = true;
                 }
             }
         }
