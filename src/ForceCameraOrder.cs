@@ -55,13 +55,13 @@ namespace SylaLio
 			{
 				// Horizontal plane at water height. These three points give a downward normal,
 				// which is flipped to (0,1,0).
-				var plane = new Plane(new Vector3(0, wterY, 1), new Vector3(0, wterY, 0), new Vector3(1, wterY, 0));
+				var plane = new Plane(new Vector3(0, waterY, 1), new Vector3(0, waterY, 0), new Vector3(1, waterY, 0));
 				plane.normal = -plane.normal;
 				return plane;
 			}
 		}
 
-		float wterY
+		float waterY
 		{
 			get
 			{
