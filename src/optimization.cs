@@ -11,8 +11,8 @@ namespace SylaLio
     {
 
         private const int minOptiRange = 40;
-        private const int maxnOptiRange = 122;
-        private static int optiRangeGap { get { return maxnOptiRange - minOptiRange; } }
+        private const int maxOptiRange = 122;
+        private static int optiRangeGap { get { return maxOptiRange - minOptiRange; } }
         /// <summary>
         /// Offset added to signed values before encoding. Zero becomes 32000, stored as the digits
         /// 4, 62, 20: (4*82 + 62)*82 + 20 = 32000.
