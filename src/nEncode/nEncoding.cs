@@ -29,7 +29,7 @@ namespace SylaLio.nEncode
             {
                 // Characters at or below 31, such as newlines, are dropped. The output is one key
                 // character plus the kept characters.
-                if ( ((int)x) > startIndex )
+                if ( x > startIndex )
                 {
                     //context -> char + key
                     int enresult = ((x + lastKey - startIndex).loop(loop)) + startIndex;
@@ -56,9 +56,9 @@ namespace SylaLio.nEncode
 
                 int lastKey = msg[i-1];
 
-                int deinresult = (curL - lastKey - startIndex).ToPositve(loop) + startIndex;
+                int deresult = (curL - lastKey - startIndex).ToPositve(loop) + startIndex;
 
-                char decChar = (char)deinresult;
+                char decChar = (char)deresult;
                 newChars.Add(decChar);
             }
 
