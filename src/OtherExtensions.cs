@@ -59,18 +59,18 @@ namespace SylaLio
         /// </summary>
         public static int XIndexOf(this string s, char c, int count = 0, bool returnMaxIfFalse = false)
         {
-            int num = 0;
+            int found = 0;
             for (int i = 0; i < s.Length; i++)
             {
                 if (s[i] != c)
                 {
                     continue;
                 }
-                if (count == num)
+                if (count == found)
                 {
                     return i;
                 }
-                num++;
+                found++;
             }
             if (!returnMaxIfFalse)
             {
