@@ -22,15 +22,15 @@ namespace SylaLio
 				Debug.LogError("FindRandomInt : all allowed slots are used, return 0");
 				return 0;
 			}
-			int num = Random.Range(min, max);
-			if (used.Exists((int d) => d == num))
+			int pick = Random.Range(min, max);
+			if (used.Exists((int d) => d == pick))
 			{
 				// On a collision it draws again; recursion gets deeper as the range fills.
 				return FindRandomInt(used, min, max, checkAll: false);
 			}
 			// This changes the caller's list, so the next call avoids this value.
-			used.Add(num);
-			return num;
+			used.Add(pick);
+			return pick;
 		}
 
 		/// <summary>
@@ -75,22 +75,22 @@ namespace SylaLio
 		/// </summary>
 		public static float Magnitude(this List<Vector3> v)
 		{
-			float num = 0f;
+			float length = 0f;
 			for (int i = 0; i < v.Count - 1; i++)
 			{
-				num += Vector3.Distance(v[i], v[i + 1]);
+				length += Vector3.Distance(v[i], v[i + 1]);
 			}
-			return num;
+			return length;
 		}
 
 		public static float Magnitude(this Vector3[] v)
 		{
-			float num = 0f;
+			float length = 0f;
 			for (int i = 0; i < v.Length - 1; i++)
 			{
-				num += Vector3.Distance(v[i], v[i + 1]);
+				length += Vector3.Distance(v[i], v[i + 1]);
 			}
-			return num;
+			return length;
 		}
 
 		/// <summary>
@@ -107,20 +107,20 @@ namespace SylaLio
 			{
 				return v[0];
 			}
-			float num = v.Magnitude();
-			float num2 = 0f;
+			float length = v.Magnitude();
+			float covered = 0f;
 			for (int i = 0; i < v.Count - 1; i++)
 			{
-				float num3 = Vector3.Distance(v[i], v[i + 1]);
+				float segment = Vector3.Distance(v[i], v[i + 1]);
 				// The test is strict, so a t landing exactly on a vertex is placed on the
 				// following segment.
-				if (num3 + num2 > t * num)
+				if (segment + covered > t * length)
 				{
-					maths.Map(t * num, 0f, num, 0f, 1f);
+					maths.Map(t * length, 0f, length, 0f, 1f);
 					// Vector3.Lerp clamps its factor, so a negative t returns v[0].
-					return Vector3.Lerp(v[i], v[i + 1], (num * t - num2) / num3);
+					return Vector3.Lerp(v[i], v[i + 1], (length * t - covered) / segment);
 				}
-				num2 += num3;
+				covered += segment;
 			}
 			// Reached only when t * length is not below the full length, for example t >= 1.
 			return v[v.Count - 1];
@@ -131,22 +131,22 @@ namespace SylaLio
 		/// </summary>
 		public static float MaxMagnitude(this Vector3[] v)
 		{
-			float num = 0f;
+			float max = 0f;
 			for (int i = 0; i < v.Length - 1; i++)
 			{
-				num = Mathf.Max(num, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
+				max = Mathf.Max(max, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
 			}
-			return num;
+			return max;
 		}
 
 		public static float MaxMagnitude(this List<Vector3> v)
 		{
-			float num = 0f;
+			float max = 0f;
 			for (int i = 0; i < v.Count - 1; i++)
 			{
-				num = Mathf.Max(num, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
+				max = Mathf.Max(max, VectorsExtensions.Gap(v[i], v[i + 1]).magnitude);
 			}
-			return num;
+			return max;
 		}
 
 		public static Vector3 LerpOver(this Vector3[] v, float t)
@@ -159,17 +159,17 @@ namespace SylaLio
 			{
 				return v[0];
 			}
-			float num = v.Magnitude();
-			float num2 = 0f;
+			float length = v.Magnitude();
+			float covered = 0f;
 			for (int i = 0; i < v.Length - 1; i++)
 			{
-				float num3 = Vector3.Distance(v[i], v[i + 1]);
-				if (num3 + num2 > t * num)
+				float segment = Vector3.Distance(v[i], v[i + 1]);
+				if (segment + covered > t * length)
 				{
-					maths.Map(t * num, 0f, num, 0f, 1f);
-					return Vector3.Lerp(v[i], v[i + 1], (num * t - num2) / num3);
+					maths.Map(t * length, 0f, length, 0f, 1f);
+					return Vector3.Lerp(v[i], v[i + 1], (length * t - covered) / segment);
 				}
-				num2 += num3;
+				covered += segment;
 			}
 			return v[v.Length - 1];
 		}
