@@ -210,73 +210,73 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> Smooth(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
-			List<Vector3> list3 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> controls = new List<Vector3>();
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (loop)
 			{
 				// Wrapping for a loop: the last point goes in front, and the original first point
 				// (now at index 1) goes at the end.
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				controls.Add(points[0]);
 			}
-			for (int i = 1; i < list.Count - 1; i++)
+			for (int i = 1; i < points.Count - 1; i++)
 			{
 				// Mathf.Lerp clamps extrapolate to [0,1], so it only blends between the two scale
 				// factors.
-				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i] + VectorsExtensions.Gap(list[i - 1], list[i + 1])) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
-				Vector3 vector2 = VectorsExtensions.Gap(list[i - 1], list[i]) / 4f;
-				Vector3 vector3 = VectorsExtensions.Gap(list[i], list[i + 1]) / 4f;
+				Vector3 offset = VectorsExtensions.Gap(points[i - 1], points[i] + VectorsExtensions.Gap(points[i - 1], points[i + 1])) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				Vector3 incoming = VectorsExtensions.Gap(points[i - 1], points[i]) / 4f;
+				Vector3 outgoing = VectorsExtensions.Gap(points[i], points[i + 1]) / 4f;
 				// Share of the incoming side. Sides of 2 and 6 put 0.25 of the offset behind the
 				// point and 0.75 ahead.
-				float num = vector2.magnitude / (vector2.magnitude + vector3.magnitude);
-				vector2 = vector * length * num;
-				vector3 = vector * length * maths.OneMinus(num);
-				list2.Add(list[i] - vector2);
-				list2.Add(list[i] + vector3);
+				float share = incoming.magnitude / (incoming.magnitude + outgoing.magnitude);
+				incoming = offset * length * share;
+				outgoing = offset * length * maths.OneMinus(share);
+				controls.Add(points[i] - incoming);
+				controls.Add(points[i] + outgoing);
 			}
 			if (!loop)
 			{
-				list2.Add(list[list.Count - 1]);
+				controls.Add(points[points.Count - 1]);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[0]);
+				smoothed.Add(controls[0]);
 			}
 			else
 			{
 				// Wrapping the control list as well lets pass two round the seam corner of a loop.
-				list2.Insert(0, list2[list2.Count - 1]);
-				list2.Add(list2[1]);
+				controls.Insert(0, controls[controls.Count - 1]);
+				controls.Add(controls[1]);
 			}
-			for (int j = 1; j < list2.Count - 1; j++)
+			for (int j = 1; j < controls.Count - 1; j++)
 			{
 				// Each arm is at most half the shorter neighbouring edge, so arcs of adjacent
 				// corners never overlap.
-				float num2 = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
-				Vector3 vector4 = list2[j] + (list2[j - 1] - list2[j]).normalized * num2 * length;
-				Vector3 vector5 = list2[j] + (list2[j + 1] - list2[j]).normalized * num2 * length;
-				list3.Add(vector4);
+				float arm = Mathf.Min(Vector3.Distance(controls[j - 1], controls[j]) / 2f, Vector3.Distance(controls[j + 1], controls[j]) / 2f);
+				Vector3 arcStart = controls[j] + (controls[j - 1] - controls[j]).normalized * arm * length;
+				Vector3 arcEnd = controls[j] + (controls[j + 1] - controls[j]).normalized * arm * length;
+				smoothed.Add(arcStart);
 				// Samples strictly between 0 and 1, because the arc ends are added separately.
 				// Resolution 4 adds 0.25, 0.5 and 0.75, giving five points per corner.
-				for (float num3 = 1f / (float)resolution; num3 < 1f - 0.5f / (float)resolution; num3 += 1f / (float)resolution)
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
 					// Quadratic Bézier with the corner itself as the control point.
-					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list2[j], num3), Vector3.Lerp(list2[j], vector5, num3), num3);
-					list3.Add(vector6);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, controls[j], t), Vector3.Lerp(controls[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list3.Add(vector5);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[list2.Count - 1]);
+				smoothed.Add(controls[controls.Count - 1]);
 			}
-			return list3;
+			return smoothed;
 		}
 
 		/// <summary>
@@ -285,56 +285,56 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> SmoothTangeants(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
-			List<Vector3> list3 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> controls = new List<Vector3>();
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (loop)
 			{
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				controls.Add(points[0]);
 			}
-			for (int i = 1; i < list.Count - 1; i++)
+			for (int i = 1; i < points.Count - 1; i++)
 			{
-				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i] + VectorsExtensions.Gap(list[i - 1], list[i + 1])) / 8f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
-				list2.Add(list[i] - vector);
-				list2.Add(list[i] + vector);
-			}
-			if (!loop)
-			{
-				list2.Add(list[list.Count - 1]);
+				Vector3 offset = VectorsExtensions.Gap(points[i - 1], points[i] + VectorsExtensions.Gap(points[i - 1], points[i + 1])) / 8f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				controls.Add(points[i] - offset);
+				controls.Add(points[i] + offset);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[0]);
+				controls.Add(points[points.Count - 1]);
+			}
+			if (!loop)
+			{
+				smoothed.Add(controls[0]);
 			}
 			else
 			{
-				list2.Insert(0, list2[list2.Count - 1]);
-				list2.Add(list2[1]);
+				controls.Insert(0, controls[controls.Count - 1]);
+				controls.Add(controls[1]);
 			}
-			for (int j = 1; j < list2.Count - 1; j++)
+			for (int j = 1; j < controls.Count - 1; j++)
 			{
-				float num = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
-				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
-				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
-				list3.Add(vector2);
-				for (float num2 = 1f / (float)resolution; num2 < 1f - 0.5f / (float)resolution; num2 += 1f / (float)resolution)
+				float arm = Mathf.Min(Vector3.Distance(controls[j - 1], controls[j]) / 2f, Vector3.Distance(controls[j + 1], controls[j]) / 2f);
+				Vector3 arcStart = controls[j] + (controls[j - 1] - controls[j]).normalized * arm * length;
+				Vector3 arcEnd = controls[j] + (controls[j + 1] - controls[j]).normalized * arm * length;
+				smoothed.Add(arcStart);
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
-					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
-					list3.Add(vector4);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, controls[j], t), Vector3.Lerp(controls[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list3.Add(vector3);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[list2.Count - 1]);
+				smoothed.Add(controls[controls.Count - 1]);
 			}
-			return list3;
+			return smoothed;
 		}
 
 		/// <summary>
@@ -343,56 +343,56 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> SmoothAnchored(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
-			List<Vector3> list3 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> controls = new List<Vector3>();
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (loop)
 			{
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				controls.Add(points[0]);
 			}
-			for (int i = 1; i < list.Count - 1; i++)
+			for (int i = 1; i < points.Count - 1; i++)
 			{
-				Vector3 vector = VectorsExtensions.Gap(list[i - 1], list[i + 1]) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
-				list2.Add(list[i] - vector);
-				list2.Add(list[i] + vector);
-			}
-			if (!loop)
-			{
-				list2.Add(list[list.Count - 1]);
+				Vector3 offset = VectorsExtensions.Gap(points[i - 1], points[i + 1]) / 4f * Mathf.Lerp(length, maths.Abs(maths.Remap(length, 0f, 1f, -1f, 1f)), extrapolate);
+				controls.Add(points[i] - offset);
+				controls.Add(points[i] + offset);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[0]);
+				controls.Add(points[points.Count - 1]);
+			}
+			if (!loop)
+			{
+				smoothed.Add(controls[0]);
 			}
 			else
 			{
-				list2.Insert(0, list2[list2.Count - 1]);
-				list2.Add(list2[1]);
+				controls.Insert(0, controls[controls.Count - 1]);
+				controls.Add(controls[1]);
 			}
-			for (int j = 1; j < list2.Count - 1; j++)
+			for (int j = 1; j < controls.Count - 1; j++)
 			{
-				float num = Mathf.Min(Vector3.Distance(list2[j - 1], list2[j]) / 2f, Vector3.Distance(list2[j + 1], list2[j]) / 2f);
-				Vector3 vector2 = list2[j] + (list2[j - 1] - list2[j]).normalized * num * length;
-				Vector3 vector3 = list2[j] + (list2[j + 1] - list2[j]).normalized * num * length;
-				list3.Add(vector2);
-				for (float num2 = 1f / (float)resolution; num2 < 1f - 0.5f / (float)resolution; num2 += 1f / (float)resolution)
+				float arm = Mathf.Min(Vector3.Distance(controls[j - 1], controls[j]) / 2f, Vector3.Distance(controls[j + 1], controls[j]) / 2f);
+				Vector3 arcStart = controls[j] + (controls[j - 1] - controls[j]).normalized * arm * length;
+				Vector3 arcEnd = controls[j] + (controls[j + 1] - controls[j]).normalized * arm * length;
+				smoothed.Add(arcStart);
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
-					Vector3 vector4 = Vector3.Lerp(Vector3.Lerp(vector2, list2[j], num2), Vector3.Lerp(list2[j], vector3, num2), num2);
-					list3.Add(vector4);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, controls[j], t), Vector3.Lerp(controls[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list3.Add(vector3);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list3.Add(list2[list2.Count - 1]);
+				smoothed.Add(controls[controls.Count - 1]);
 			}
-			return list3;
+			return smoothed;
 		}
 
 		/// <summary>
@@ -401,50 +401,50 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> SmoothNormalizedEqual(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				smoothed.Add(points[0]);
 			}
 			else
 			{
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (extrapolate > 0f)
 			{
 				// This runs in place and in order, so point i already sees the moved point i-1.
-				for (int i = 1; i < list.Count - 1; i++)
+				for (int i = 1; i < points.Count - 1; i++)
 				{
-					float num = Mathf.Min(Vector3.Distance(list[i - 1], list[i]) / 2f, Vector3.Distance(list[i + 1], list[i]) / 2f);
-					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num * length;
-					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num * length;
+					float arm = Mathf.Min(Vector3.Distance(points[i - 1], points[i]) / 2f, Vector3.Distance(points[i + 1], points[i]) / 2f);
+					Vector3 arcStart = points[i] + (points[i - 1] - points[i]).normalized * arm * length;
+					Vector3 arcEnd = points[i] + (points[i + 1] - points[i]).normalized * arm * length;
 					// Midpoint (t 0.5) of the corner arc; each point is pushed away from it by
 					// extrapolate, so the arc passes nearer the original corner.
-					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
-					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+					Vector3 arcMid = Vector3.Lerp(Vector3.Lerp(arcStart, points[i], 0.5f), Vector3.Lerp(points[i], arcEnd, 0.5f), 0.5f);
+					points[i] += VectorsExtensions.Gap(arcMid, points[i]) * extrapolate;
 				}
 			}
-			for (int j = 1; j < list.Count - 1; j++)
+			for (int j = 1; j < points.Count - 1; j++)
 			{
-				float num2 = Mathf.Min(Vector3.Distance(list[j - 1], list[j]) / 2f, Vector3.Distance(list[j + 1], list[j]) / 2f);
-				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num2 * length;
-				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num2 * length;
-				list2.Add(vector4);
-				for (float num3 = 1f / (float)resolution; num3 < 1f - 0.5f / (float)resolution; num3 += 1f / (float)resolution)
+				float arm = Mathf.Min(Vector3.Distance(points[j - 1], points[j]) / 2f, Vector3.Distance(points[j + 1], points[j]) / 2f);
+				Vector3 arcStart = points[j] + (points[j - 1] - points[j]).normalized * arm * length;
+				Vector3 arcEnd = points[j] + (points[j + 1] - points[j]).normalized * arm * length;
+				smoothed.Add(arcStart);
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
-					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num3), Vector3.Lerp(list[j], vector5, num3), num3);
-					list2.Add(vector6);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, points[j], t), Vector3.Lerp(points[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list2.Add(vector5);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list2.Add(list[list.Count - 1]);
+				smoothed.Add(points[points.Count - 1]);
 			}
-			return list2;
+			return smoothed;
 		}
 
 		/// <summary>
@@ -453,49 +453,49 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> SmoothNormalized(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				smoothed.Add(points[0]);
 			}
 			else
 			{
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (extrapolate > 0f)
 			{
-				for (int i = 1; i < list.Count - 1; i++)
+				for (int i = 1; i < points.Count - 1; i++)
 				{
-					float num = Vector3.Distance(list[i - 1], list[i]) / 2f;
-					float num2 = Vector3.Distance(list[i + 1], list[i]) / 2f;
-					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num * length;
-					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num2 * length;
-					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
-					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+					float armIn = Vector3.Distance(points[i - 1], points[i]) / 2f;
+					float armOut = Vector3.Distance(points[i + 1], points[i]) / 2f;
+					Vector3 arcStart = points[i] + (points[i - 1] - points[i]).normalized * armIn * length;
+					Vector3 arcEnd = points[i] + (points[i + 1] - points[i]).normalized * armOut * length;
+					Vector3 arcMid = Vector3.Lerp(Vector3.Lerp(arcStart, points[i], 0.5f), Vector3.Lerp(points[i], arcEnd, 0.5f), 0.5f);
+					points[i] += VectorsExtensions.Gap(arcMid, points[i]) * extrapolate;
 				}
 			}
-			for (int j = 1; j < list.Count - 1; j++)
+			for (int j = 1; j < points.Count - 1; j++)
 			{
-				float num3 = Vector3.Distance(list[j - 1], list[j]) / 2f;
-				float num4 = Vector3.Distance(list[j + 1], list[j]) / 2f;
-				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num3 * length;
-				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num4 * length;
-				list2.Add(vector4);
-				for (float num5 = 1f / (float)resolution; num5 < 1f - 0.5f / (float)resolution; num5 += 1f / (float)resolution)
+				float armIn = Vector3.Distance(points[j - 1], points[j]) / 2f;
+				float armOut = Vector3.Distance(points[j + 1], points[j]) / 2f;
+				Vector3 arcStart = points[j] + (points[j - 1] - points[j]).normalized * armIn * length;
+				Vector3 arcEnd = points[j] + (points[j + 1] - points[j]).normalized * armOut * length;
+				smoothed.Add(arcStart);
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
-					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num5), Vector3.Lerp(list[j], vector5, num5), num5);
-					list2.Add(vector6);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, points[j], t), Vector3.Lerp(points[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list2.Add(vector5);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list2.Add(list[list.Count - 1]);
+				smoothed.Add(points[points.Count - 1]);
 			}
-			return list2;
+			return smoothed;
 		}
 
 		/// <summary>
@@ -504,53 +504,53 @@ namespace SylaLio
 		/// </summary>
 		public static List<Vector3> SmoothRelativeLast(this List<Vector3> _p, int resolution, float length, bool loop = false, float extrapolate = 1f)
 		{
-			List<Vector3> list = new List<Vector3>(_p);
-			List<Vector3> list2 = new List<Vector3>();
+			List<Vector3> points = new List<Vector3>(_p);
+			List<Vector3> smoothed = new List<Vector3>();
 			length = maths.Clamp01(length);
 			if (!loop)
 			{
-				list2.Add(list[0]);
+				smoothed.Add(points[0]);
 			}
 			else
 			{
-				list.Insert(0, list[list.Count - 1]);
-				list.Add(list[1]);
+				points.Insert(0, points[points.Count - 1]);
+				points.Add(points[1]);
 			}
 			if (extrapolate > 0f)
 			{
-				for (int i = 1; i < list.Count - 1; i++)
+				for (int i = 1; i < points.Count - 1; i++)
 				{
-					float num = Mathf.Min(Vector3.Distance(list[maths.loop(i - 2, list.Count)], list[i - 1]) / 2f, Vector3.Distance(list[i], list[i - 1]) / 2f);
-					// Example: an edge before of 4 and this edge of 10 give num = min(2,5) = 2 and
+					float prevArm = Mathf.Min(Vector3.Distance(points[maths.loop(i - 2, points.Count)], points[i - 1]) / 2f, Vector3.Distance(points[i], points[i - 1]) / 2f);
+					// Example: an edge before of 4 and this edge of 10 give prevArm = min(2,5) = 2 and
 					// an incoming arm of 8.
-					float num2 = Vector3.Distance(list[i - 1], list[i]) - num;
-					float num3 = Mathf.Min(Vector3.Distance(list[i - 1], list[i]) / 2f, Vector3.Distance(list[i + 1], list[i]) / 2f, num2);
-					Vector3 vector = list[i] + (list[i - 1] - list[i]).normalized * num2 * length;
-					Vector3 vector2 = list[i] + (list[i + 1] - list[i]).normalized * num3 * length;
-					Vector3 vector3 = Vector3.Lerp(Vector3.Lerp(vector, list[i], 0.5f), Vector3.Lerp(list[i], vector2, 0.5f), 0.5f);
-					list[i] += VectorsExtensions.Gap(vector3, list[i]) * extrapolate;
+					float armIn = Vector3.Distance(points[i - 1], points[i]) - prevArm;
+					float armOut = Mathf.Min(Vector3.Distance(points[i - 1], points[i]) / 2f, Vector3.Distance(points[i + 1], points[i]) / 2f, armIn);
+					Vector3 arcStart = points[i] + (points[i - 1] - points[i]).normalized * armIn * length;
+					Vector3 arcEnd = points[i] + (points[i + 1] - points[i]).normalized * armOut * length;
+					Vector3 arcMid = Vector3.Lerp(Vector3.Lerp(arcStart, points[i], 0.5f), Vector3.Lerp(points[i], arcEnd, 0.5f), 0.5f);
+					points[i] += VectorsExtensions.Gap(arcMid, points[i]) * extrapolate;
 				}
 			}
-			for (int j = 1; j < list.Count - 1; j++)
+			for (int j = 1; j < points.Count - 1; j++)
 			{
-				float num4 = Mathf.Min(Vector3.Distance(list[maths.loop(j - 2, list.Count)], list[j - 1]) / 2f, Vector3.Distance(list[j], list[j - 1]) / 2f);
-				float num5 = Vector3.Distance(list[j - 1], list[j]) - num4;
-				float num6 = Mathf.Min(Vector3.Distance(list[j - 1], list[j]) / 2f, Vector3.Distance(list[j + 1], list[j]) / 2f, num5);
-				Vector3 vector4 = list[j] + (list[j - 1] - list[j]).normalized * num5 * length;
-				Vector3 vector5 = list[j] + (list[j + 1] - list[j]).normalized * num6 * length;
-				list2.Add(vector4);
-				for (float num7 = 1f / (float)resolution; num7 < 1f - 0.5f / (float)resolution; num7 += 1f / (float)resolution)
+				float prevArm = Mathf.Min(Vector3.Distance(points[maths.loop(j - 2, points.Count)], points[j - 1]) / 2f, Vector3.Distance(points[j], points[j - 1]) / 2f);
+				float armIn = Vector3.Distance(points[j - 1], points[j]) - prevArm;
+				float armOut = Mathf.Min(Vector3.Distance(points[j - 1], points[j]) / 2f, Vector3.Distance(points[j + 1], points[j]) / 2f, armIn);
+				Vector3 arcStart = points[j] + (points[j - 1] - points[j]).normalized * armIn * length;
+				Vector3 arcEnd = points[j] + (points[j + 1] - points[j]).normalized * armOut * length;
+				smoothed.Add(arcStart);
+				for (float t = 1f / resolution; t < 1f - 0.5f / resolution; t += 1f / resolution)
 				{
-					Vector3 vector6 = Vector3.Lerp(Vector3.Lerp(vector4, list[j], num7), Vector3.Lerp(list[j], vector5, num7), num7);
-					list2.Add(vector6);
+					Vector3 arcPoint = Vector3.Lerp(Vector3.Lerp(arcStart, points[j], t), Vector3.Lerp(points[j], arcEnd, t), t);
+					smoothed.Add(arcPoint);
 				}
-				list2.Add(vector5);
+				smoothed.Add(arcEnd);
 			}
 			if (!loop)
 			{
-				list2.Add(list[list.Count - 1]);
+				smoothed.Add(points[points.Count - 1]);
 			}
-			return list2;
+			return smoothed;
 		}
 	}
 }
