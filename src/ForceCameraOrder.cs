@@ -87,13 +87,13 @@ namespace SylaLio
 			Plane worldSpacePlane = this.worldSpacePlane;
 			var normalwater = worldSpacePlane.normal; 
 			// Plane as (n, -n·p). With an up normal, w is minus the water height.
-			var camSpacePlane = new Vector4(normalwater.x, normalwater.y, normalwater.z, -Vector3.Dot(normalwater, WaterPlan.position));
+			var worldClipPlane = new Vector4(normalwater.x, normalwater.y, normalwater.z, -Vector3.Dot(normalwater, WaterPlan.position));
 
 			// Planes transform by the inverse-transpose, so the transpose of cameraToWorld takes
 			// the world plane into camera space. CalculateObliqueMatrix expects camera space.
-			var camSpaceFarPlane = Matrix4x4.Transpose(camera.cameraToWorldMatrix) * camSpacePlane;
+			var camSpaceClipPlane = Matrix4x4.Transpose(camera.cameraToWorldMatrix) * worldClipPlane;
 			camera.projectionMatrix = mCam;
-			camera.projectionMatrix = camera.CalculateObliqueMatrix(camSpaceFarPlane);
+			camera.projectionMatrix = camera.CalculateObliqueMatrix(camSpaceClipPlane);
 
 			nmCam = camera.projectionMatrix;
 
