@@ -214,10 +214,10 @@ namespace SylaLio
         /// </summary>
         public static int Power(this int i, int power)
         {
-            int j = 1;
+            int result = 1;
             for (int p = 0; p < power; p++)
-                j *= i;
-            return j;
+                result *= i;
+            return result;
         }
 
         /// <summary>
