@@ -55,13 +55,13 @@ namespace SylaLio
 			{
 				// Horizontal plane at water height. These three points give a downward normal,
 				// which is flipped to (0,1,0).
-				var plane = new Plane(new Vector3(0, wterY, 1), new Vector3(0, wterY, 0), new Vector3(1, wterY, 0));
+				var plane = new Plane(new Vector3(0, waterY, 1), new Vector3(0, waterY, 0), new Vector3(1, waterY, 0));
 				plane.normal = -plane.normal;
 				return plane;
 			}
 		}
 
-		float wterY
+		float waterY
 		{
 			get
 			{
@@ -87,13 +87,13 @@ namespace SylaLio
 			Plane worldSpacePlane = this.worldSpacePlane;
 			var normalwater = worldSpacePlane.normal; 
 			// Plane as (n, -n·p). With an up normal, w is minus the water height.
-			var camSpacePlane = new Vector4(normalwater.x, normalwater.y, normalwater.z, -Vector3.Dot(normalwater, WaterPlan.position));
+			var worldClipPlane = new Vector4(normalwater.x, normalwater.y, normalwater.z, -Vector3.Dot(normalwater, WaterPlan.position));
 
 			// Planes transform by the inverse-transpose, so the transpose of cameraToWorld takes
 			// the world plane into camera space. CalculateObliqueMatrix expects camera space.
-			var camSpaceFarPlane = Matrix4x4.Transpose(camera.cameraToWorldMatrix) * camSpacePlane;
+			var camSpaceClipPlane = Matrix4x4.Transpose(camera.cameraToWorldMatrix) * worldClipPlane;
 			camera.projectionMatrix = mCam;
-			camera.projectionMatrix = camera.CalculateObliqueMatrix(camSpaceFarPlane);
+			camera.projectionMatrix = camera.CalculateObliqueMatrix(camSpaceClipPlane);
 
 			nmCam = camera.projectionMatrix;
 
